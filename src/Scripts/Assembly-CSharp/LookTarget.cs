@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LookTarget : MonoBehaviour
+{
+    public Vector3 plusRotation = new Vector3();
+}

@@ -1,0 +1,163 @@
+using System.Linq;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class PackageGroup : MonoBehaviour
+{
+    public static int[] indexesPackageInGroup;
+
+    internal static List<Group> SetPackageGroups()
+    {
+        List<Group> temp = new List<Group>();
+
+        if (!DifficultySettings.ItUseInThatLvl("GroupPart", false))
+            return temp;
+
+        for (int i = 0; i <= 99; i++)
+        {
+            Group newGroup = new Group(DifficultySettings.GetCountPackageInGroupByLvl());
+            temp.Add(newGroup);
+        }
+
+        return temp;
+    }
+
+    internal static Group GetRandomPackage()
+    {
+        if (LevelSettings.CurrentPackageGroups.Count() == 0)
+            LevelSettings.CurrentPackageGroups = AddFromPackageGroups();
+        if (LevelSettings.CurrentPackageGroups.Count() == 0)
+            return null;
+
+        int n = Random.Range(0, LevelSettings.CurrentPackageGroups.Count());
+        return LevelSettings.CurrentPackageGroups[n];
+    }
+    public static List<Group> AddFromPackageGroups()
+    {
+        int n = DifficultySettings.GetCountPackageGroupsByLvl();
+        if (n > LevelSettings.PackageGroups.Count())
+            n = LevelSettings.PackageGroups.Count();
+        List<Group> temp = new List<Group>();
+        int countPackageByGroup = 0;
+        for (int i = 0; i < n; i++)
+        {
+            temp.Add(LevelSettings.PackageGroups[i]);
+            countPackageByGroup += LevelSettings.PackageGroups[i].allPackages.Count();
+        }
+        foreach (Group item in temp)
+        {
+            LevelSettings.PackageGroups.Remove(item);
+        }
+        CurentPackage = 0;
+        indexesPackageInGroup = GetRandomNumberToPackageInGroup(countPackageByGroup);
+        return temp;
+    }
+
+    private static int[] GetRandomNumberToPackageInGroup(int countPackage)
+    {
+        int[] tempArray = new int[countPackage];
+        for (int i = 0; i < countPackage; i++)
+        {
+            tempArray[i] = Random.Range(1, GameSettings.CountSpawnedPackage);
+        }
+        return tempArray;
+    }
+
+    public static int CurentPackage = 0;
+    internal static int GetFreeNumberFromGroup(Group group)
+    {
+        int tempIndex = Random.Range(0, group.freeNumbers.Count() - 1);
+        int temp = group.freeNumbers[tempIndex];
+        group.freeNumbers.RemoveAt(tempIndex);
+
+        if (group.freeNumbers.Count() == 0)
+        {
+            LevelSettings.CurrentPackageGroups.Remove(group);
+        }
+
+        return temp;
+    }
+
+    internal static bool NeedAddToPackage()
+    {
+        CurentPackage++;
+        if(CurentPackage>GameSettings.CountSpawnedPackage)
+        {
+            if (LevelSettings.CurrentPackageGroups.Count() == 0)
+                LevelSettings.CurrentPackageGroups = AddFromPackageGroups();
+            CurentPackage = 1;
+        }
+        int index = System.Array.IndexOf(indexesPackageInGroup, CurentPackage);
+        if (index >= 0)
+            return true;
+        return false;
+    }
+
+    public class Group
+    {
+        public string id;
+        public PropertyPackage.PackagePart[] allPackages;
+        public CreateNFillText[] allPackagesData;
+        public List<int> freeNumbers;
+
+        public Group(int count)
+        {
+            id = GetRandomIdForGroup();
+            int tempCount = Random.Range(2, count);
+            allPackages = new PropertyPackage.PackagePart[tempCount];
+            allPackagesData = new CreateNFillText[tempCount];
+            freeNumbers = new List<int>();
+            for (int i = 0; i < tempCount; i++)
+            {
+                freeNumbers.Add(i + 1);
+            }
+        }
+
+        private string GetRandomIdForGroup()
+        {
+            int num = Random.Range(9, 999);
+            string n = System.Convert.ToString(num, 2);
+            n = n.ToUpper();
+            switch (Random.Range(0, 10))
+            {
+                case 0:
+                    n = "A" + n;
+                    break;
+                case 1:
+                    n = "B" + n;
+                    break;
+                case 2:
+                    n = "C" + n;
+                    break;
+                case 3:
+                    n = "D" + n;
+                    break;
+                case 4:
+                    n = "F" + n;
+                    break;
+                case 5:
+                    n = "Q" + n;
+                    break;
+                case 6:
+                    n = "W" + n;
+                    break;
+                case 7:
+                    n = "G" + n;
+                    break;
+                case 8:
+                    n = "T" + n;
+                    break;
+                case 9:
+                    n = "Z" + n;
+                    break;
+                case 10:
+                    n = "O" + n;
+                    break;
+                default:
+                    n = "/" + n;
+                    break;
+            }
+            return n;
+        }
+    }
+}
