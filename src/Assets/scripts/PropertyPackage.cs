@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using cakeslice;
 using System.Linq;
 using System;
-using Phone;
+using static Phone;
 using UnityEngine.UI;
 using UnityEngine;
 

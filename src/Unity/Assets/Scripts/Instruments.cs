@@ -258,7 +258,7 @@ public class Instrument : MonoBehaviour
 
 		if (0 > value + newValue)
 		{
-			newValue = value;
+			newValue = -value;
 		}
 
 		return newValue;
