@@ -61,7 +61,7 @@ public class LevelSettings : MonoBehaviour
         MinMaxWeightData = OtherSettings.SetDataPackageInformationMinMaxWeight();
         PhoneTexts = OtherSettings.SetDataPhoneTexts();
         PackageGroups = PackageGroup.SetPackageGroups();
-        CurrentPackageGroups = new List<PackageGroup.Group>();
+        CurrentPackageGroups = PackageGroup.AddFromPackageGroups();
         BookInformation = new Book.Information();
         KeyImages = Settings.KeyImage.GetAllKeysWithImage();
         CurrentKeyImages = new List<Settings.KeyImage>();
