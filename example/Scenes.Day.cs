@@ -204,6 +204,7 @@ public static partial class Scenes
         update.UpdateType = type;
         update.Price = price;
         Toggle toggle = UI("Toggle", prefab.transform).AddComponent<Toggle>();
+        toggle.isOn = false;
         Txt("Upgrade " + type, toggle.transform);
         update.PriceText = Txt("Price Label", prefab.transform);
         return update;

@@ -46,7 +46,7 @@ public class ToogleEnd : MonoBehaviour
         }
         if (tgl.isOn)
         {
-            if (endlvl.CashInt - Price < 0)
+            if (endlvl.CashCurrentInt - Price < 0)
             {
                 tgl.isOn = false;
                 return;
