@@ -61,4 +61,37 @@ public class DayPreparationTests : GameTest
         Assert.Equal(0, LevelSettings.TicketsToCanError);
         Assert.Empty(LevelSettings.UnlockInstruments);
     }
+
+    [Fact]
+    public void DayAfterAnotherUnlocksTheUpgradesBoughtBeforeAndStartsWithEmptyCountersAndLists()
+    {
+        Scenes.DayScene day = StartDay(1);
+        CreateNFillText[] parcels = LevelSettings.AllPackages.ToArray();
+        CreateNFillText waiting = Object.Instantiate(day.Helper.Box).GetComponent<CreateNFillText>();
+        Scenes.Run(0.02f);
+        waiting.Data.Part.Active = true;
+        waiting.Data.Part.Group = new PackageGroup.Group(3) { allPackagesData = new[] { waiting, parcels[0] } };
+        day.Warehouse.SendMessage("OnTriggerEnter", parcels[1].GetComponent<Collider>());
+        Scenes.Throw(waiting, day.AcceptTube);
+        Scenes.Throw(parcels[1], day.AcceptTube);
+        Scenes.Throw(parcels[2], day.RejectTube);
+        LevelSettings.GameStart = true;
+        LevelSettings.GameSecond = 0;
+        Scenes.Run(3f);
+        Assert.True(LevelSettings.GameStop);
+        Assert.NotEmpty(LevelSettings.Queue);
+        GameSettings.Player.levelsData.Add(new SaveLoad.LevelsData { Lvl = 0, Cash = 500, updates = { ToogleEnd.Type.ThrowPower } });
+        GameSettings.Player.levelsData.Add(new SaveLoad.LevelsData { Lvl = 1, Cash = 500, updates = { ToogleEnd.Type.ThrowPower, ToogleEnd.Type.Monitor } });
+
+        LoadManager.LoadAndPrepareLevel(1, 3);
+        Host.Frame();
+
+        Assert.Equal(new[] { ToogleEnd.Type.ThrowPower, ToogleEnd.Type.Monitor }, LevelSettings.UnlockInstruments);
+        Assert.Equal((0, 0, 1), (LevelSettings.CountAcceptPackage, LevelSettings.CountErrorPackage, LevelSettings.TicketsToCanError));
+        Assert.False(LevelSettings.GameStart || LevelSettings.GameStop);
+        Assert.Empty(LevelSettings.Queue);
+        Assert.Empty(LevelSettings.Notifications);
+        Assert.Empty(LevelSettings.AllPackages);
+        Assert.Empty(LevelSettings.AllPackagesInWork);
+    }
 }
