@@ -254,15 +254,9 @@ public static partial class Scenes
 
     static void BuildDayCanvas(DayScene day)
     {
-        GameObject canvas = UI("CanvasObjects", null);
-        Transform c = canvas.transform;
-        UIScripts ui = canvas.AddComponent<UIScripts>();
+        UIScripts ui = Canvas();
+        Transform c = ui.transform;
         day.UI = ui;
-        ui.click = Sound("Click", c);
-        ui.ErrorLog = Txt("ErrorLog", c, false);
-        ui.ErrorLogText = Txt("ErrorLogText", ui.ErrorLog.transform);
-        ui.NotificationWindow = UI("NotificationWindow", c);
-        ui.NotificationGO = Notification();
         ui.Crosshair = Obj("Crosshair", c);
         ui.Crosshair.AddComponent<Crosshair>();
 

@@ -127,15 +127,9 @@ public static partial class Scenes
     static MenuScene BuildMenu()
     {
         MenuScene menu = new MenuScene();
-        GameObject canvas = UI("CanvasObjects", null);
-        Transform c = canvas.transform;
-        UIScripts ui = canvas.AddComponent<UIScripts>();
+        UIScripts ui = Canvas();
+        Transform c = ui.transform;
         menu.UI = ui;
-        ui.click = Sound("Click", c);
-        ui.ErrorLog = Txt("ErrorLog", c, false);
-        ui.ErrorLogText = Txt("ErrorLogText", ui.ErrorLog.transform);
-        ui.NotificationWindow = UI("NotificationWindow", c);
-        ui.NotificationGO = Notification();
 
         ui.MainWindow = UI("MainWindow", c, false);
         foreach (string caption in new[] { "Play", "Sandbox", "Options", "Players", "Exit" })
@@ -194,12 +188,19 @@ public static partial class Scenes
         return menu;
     }
 
-    static GameObject Notification()
+    /// <summary>"CanvasObjects" with UIScripts, its click sound, error log and notifications; the same in both scenes.</summary>
+    static UIScripts Canvas()
     {
-        GameObject notification = Host.MakePrefab("Notification");
-        notification.AddComponent<RectTransform>();
-        Txt("MessageText", notification.transform);
-        return notification;
+        GameObject canvas = UI("CanvasObjects", null);
+        UIScripts ui = canvas.AddComponent<UIScripts>();
+        ui.click = Sound("Click", canvas.transform);
+        ui.ErrorLog = Txt("ErrorLog", canvas.transform, false);
+        ui.ErrorLogText = Txt("ErrorLogText", ui.ErrorLog.transform);
+        ui.NotificationWindow = UI("NotificationWindow", canvas.transform);
+        ui.NotificationGO = Host.MakePrefab("Notification");
+        ui.NotificationGO.AddComponent<RectTransform>();
+        Txt("MessageText", ui.NotificationGO.transform);
+        return ui;
     }
 
     static GameObject LevelElementPrefab()
