@@ -105,7 +105,7 @@ namespace UnityEngine
     {
         static void Write(LogType type, string msg, string stack)
         {
-            (type == LogType.Log ? Console.Out : Console.Error).WriteLine(type == LogType.Log ? msg : type + ": " + msg + (type == LogType.Exception ? "\n" + stack : ""));
+            (type == LogType.Log ? Console.Out : Console.Error).WriteLine(type == LogType.Log ? msg : type + ": " + msg + (type == LogType.Exception ? "\n" + stack?.Split('\n')[0] : ""));
             Application.Raise(msg, stack ?? "", type);
         }
         public static void Log(object message) => Write(LogType.Log, message?.ToString() ?? "Null", null);
