@@ -198,6 +198,7 @@ public static partial class Scenes
         day.Phone = go.AddComponent<Phone>();
         day.Phone.text = Txt("PhoneNumber Label", go.transform);
         day.Phone.Ring = Sound("Ring", go.transform);
+        day.Phone.Ring.clip = AudioClip.Create("Ring", 2 * 44100, 1, 44100, false);
         day.Phone.StopRing = Sound("StopRing", go.transform);
         day.Phone.AudioPhoneTexts = Sound("ClientVoice", go.transform);
         day.Phone.MyAudioPhoneTexts = Sound("MyVoice", go.transform);
