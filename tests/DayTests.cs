@@ -41,14 +41,6 @@ public class DayTests : GameTest
 
     static CreateNFillText NewParcel() => Clean(Make());
 
-    /// <summary>Aims the camera at it and holds the player's PickUp key.</summary>
-    static void PickUp(Component thing)
-    {
-        Day.Camera.LookAt(thing.transform);
-        Host.SetKey(GameSettings.Player.settings.PickUp, true);
-        Scenes.Run(0.1f);
-    }
-
     static void ThrowKey()
     {
         Host.SetKey(GameSettings.Player.settings.Throw, true);
@@ -72,15 +64,6 @@ public class DayTests : GameTest
         LevelSettings.GameSecond = 0;
         Scenes.Run(3f);
         return Day.EndLvl;
-    }
-
-    /// <summary>The player has played the days before `day`, ending the last with that cash and those upgrades.</summary>
-    void Played(int day, int cash, params ToogleEnd.Type[] updates)
-    {
-        NewPlayer(1, "Tester");
-        for (int lvl = 0; lvl < day - 1; lvl++)
-            GameSettings.Player.levelsData.Add(new SaveLoad.LevelsData { Lvl = lvl, Cash = cash });
-        GameSettings.Player.levelsData.Last().updates.AddRange(updates);
     }
 
     static bool Achieved(string name) => Steamworks.SteamUserStats.GetAchievement(name, out bool achieved) && achieved;
@@ -181,7 +164,7 @@ public class DayTests : GameTest
         StartDay(1);
         CreateNFillText parcel = NewParcel();
 
-        PickUp(parcel);
+        Hold(parcel);
         Assert.Equal(parcel.gameObject, LevelSettings.GameObjectInHand);
         ThrowKey();
         Assert.Null(LevelSettings.GameObjectInHand);
@@ -329,7 +312,7 @@ public class DayTests : GameTest
         Scenes.Run(2f);
         Assert.Equal(170f, LevelSettings.GameSecond);
 
-        PickUp(Parcels()[1]);
+        Hold(Parcels()[1]);
         Scenes.Run(2f);
         Assert.Equal(168f, LevelSettings.GameSecond);
         Assert.Equal("02:48", Day.Clock.TimeText.text);
@@ -393,7 +376,7 @@ public class DayTests : GameTest
         Assert.Equal(6, LevelSettings.CurrentLvl);
         Assert.Equal(1f, Time.timeScale);
         CreateNFillText parcel = Parcels()[1];
-        PickUp(parcel);
+        Hold(parcel);
         ThrowKey();
         Assert.Equal(20f, parcel.GetComponent<Rigidbody>().velocity.magnitude, 3);
     }
@@ -463,11 +446,11 @@ public class DayTests : GameTest
         Assert.Equal(new[] { true, false, false }, shown());
 
         CreateNFillText parcel = Parcels()[1];
-        PickUp(parcel);
+        Hold(parcel);
         ThrowKey();
         Scenes.Run(1.1f);
         Assert.Equal(new[] { false, true, false }, shown());
-        PickUp(Day.ConveyorStart);
+        Hold(Day.ConveyorStart);
         Host.SetKey(GameSettings.Player.settings.PickUp, false);
         Scenes.Run(1.1f);
         Assert.Equal(new[] { false, false, true }, shown());
@@ -506,7 +489,7 @@ public class DayTests : GameTest
         CreateNFillText parcel = NewParcel();
         parcel.transform.position = Day.Camera.position + new Vector3(0, 0, 2);
 
-        PickUp(parcel);
+        Hold(parcel);
         ThrowKey();
         Scenes.Throw(parcel, Day.AcceptTube);
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -58,6 +59,24 @@ public abstract class GameTest : IDisposable
         Menu.PlayerName.text = name;
         Menu.SaveNewPlayer();
         Host.Frame();
+    }
+
+    /// <summary>A player who has played the days before that one, the last ending with that cash and those upgrades.</summary>
+    protected void Played(int day, int cash, params ToogleEnd.Type[] updates)
+    {
+        NewPlayer(1, "Tester");
+        for (int lvl = 0; lvl < day - 1; lvl++)
+            GameSettings.Player.levelsData.Add(new SaveLoad.LevelsData { Lvl = lvl, Cash = cash });
+        if (day > 1)
+            GameSettings.Player.levelsData.Last().updates.AddRange(updates);
+    }
+
+    /// <summary>Aims the camera at it and holds the player's PickUp key.</summary>
+    protected static void Hold(Component thing)
+    {
+        Scenes.Day.Camera.LookAt(thing.transform);
+        Host.SetKey(GameSettings.Player.settings.PickUp, true);
+        Scenes.Run(0.1f);
     }
 
     /// <summary>With a player, starts that day as the day list does and runs its first frames.</summary>

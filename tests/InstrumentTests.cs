@@ -16,11 +16,7 @@ public class InstrumentTests : GameTest
     /// <summary>Starts that day for a player who has played the days before it and bought these upgrades.</summary>
     void Day(int number, params ToogleEnd.Type[] upgrades)
     {
-        NewPlayer(1, "Tester");
-        for (int played = 1; played < number; played++)
-            GameSettings.Player.levelsData.Add(new SaveLoad.LevelsData { Lvl = played });
-        if (number > 1)
-            GameSettings.Player.levelsData[number - 2].updates.AddRange(upgrades);
+        Played(number, 0, upgrades);
         day = StartDay(number);
     }
 
@@ -43,14 +39,6 @@ public class InstrumentTests : GameTest
     }
 
     void Look(Component target) => day.Camera.LookAt(target.transform);
-
-    /// <summary>Looks at it and holds the PickUp key (the mouse button) down.</summary>
-    void Hold(Component thing)
-    {
-        Look(thing);
-        Host.SetKey(KeyCode.Mouse0, true);
-        Scenes.Run(0.1f);
-    }
 
     void Release()
     {
