@@ -23,7 +23,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool isPlaying
         {
             get
@@ -40,7 +39,6 @@ namespace UnityEngine
         }
         public void Stop() => playing = false;
         public void Pause() => playing = false;
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1) { }
     }
 
     public class AudioListener : Behaviour

@@ -57,11 +57,9 @@ namespace UnityEngine
         internal static bool Reached(double t) => now + 1e-6 >= t;
         static float scale = 1;
         public static float time => (float)now;
-        public static float unscaledTime => (float)unscaledNow;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount => Engine.frame;
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         internal static void Advance(float step)
         {
@@ -109,12 +107,10 @@ namespace UnityEngine
             Application.Raise(msg, stack ?? "", type);
         }
         public static void Log(object message) => Write(LogType.Log, message?.ToString() ?? "Null", null);
-        public static void LogWarning(object message) => Write(LogType.Warning, message?.ToString() ?? "Null", null);
         public static void LogError(object message) => Write(LogType.Error, message?.ToString() ?? "Null", null);
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception.GetType().Name + ": " + exception.Message, exception.StackTrace);
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     public struct Resolution

@@ -19,12 +19,6 @@ namespace UnityEngine
         public static bool QuitRequested { get; set; }
         // Build index of the current scene (changed at the end of the frame in which LoadScene was called).
         public static int LoadedScene => Engine.activeScene;
-        // Live root objects of the scene (prefabs excluded).
-        public static IEnumerable<GameObject> SceneObjects
-        {
-            get { foreach (var g in Engine.objects.ToArray()) if (!g.destroyed && g.tr.parentT == null && !g.isPrefab) yield return g; }
-        }
-
         // Destroys every object (scene and prefabs, without calling their scripts), clears pending Starts, Destroys,
         // coroutines and scene load; resets Time, Input, Cursor, Screen, QualitySettings, AudioListener, achievements,
         // QuitRequested and the scene index (0). sceneLoaded subscribers, Random and DataPath are left as they are.
@@ -66,13 +60,6 @@ namespace UnityEngine
         }
 
         public static void Frames(int count, float step = 0.02f) { for (int i = 0; i < count; i++) Frame(step); }
-
-        // Runs frames of `step` until `seconds` of unscaled time have passed.
-        public static void RunSeconds(float seconds, float step = 0.02f)
-        {
-            int n = (int)Math.Ceiling(seconds / step - 1e-4);
-            for (int i = 0; i < n; i++) Frame(step);
-        }
 
         // The key is held from the next frame on (GetKeyDown during that frame only); false releases it likewise (GetKeyUp).
         public static void SetKey(KeyCode key, bool down) => Input.pending.Add((key, down));

@@ -16,7 +16,6 @@ namespace UnityEngine
         string objName = "";
 
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
         public override bool Equals(object other) => other is Object o ? this == o : (other == null && destroyed);
         public override int GetHashCode() => id;

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public float fieldOfView { get; set; } = 60;
         public static Camera main
         {
             get
@@ -47,7 +46,6 @@ namespace UnityEngine
         Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public Color color { get; set; } = Color.white;
         public Texture mainTexture { get; set; }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public void SetTextureOffset(string name, Vector2 value) => offsets[name] = value;
         public Vector2 GetTextureOffset(string name) => offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
     }
@@ -58,7 +56,6 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public Material sharedMaterial { get; set; }
         public Material material { get => sharedMaterial; set => sharedMaterial = value; }
-        public Material[] materials { get => sharedMaterial == null ? new Material[0] : new[] { sharedMaterial }; set => sharedMaterial = value != null && value.Length > 0 ? value[0] : null; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -82,10 +79,6 @@ namespace UnityEngine
         Dictionary<string, object> V => values ??= new Dictionary<string, object>();
         T Get<T>(string n) => V.TryGetValue(n, out var v) && v is T t ? t : default;
         public void SetBool(string name, bool value) => V[name] = value;
-        public bool GetBool(string name) => Get<bool>(name);
-        public void SetFloat(string name, float value) => V[name] = value;
-        public float GetFloat(string name) => Get<float>(name);
-        public void SetTrigger(string name) => V[name] = true;
     }
 
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }

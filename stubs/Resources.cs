@@ -1,6 +1,6 @@
 // Stand-in for Unity's Resources (placeholder files under <app base>/Assets/Resources give blank assets),
 // SceneManager (scene loads take effect at the end of the frame; the host builds the scene in sceneLoaded)
-// and UnityEngine.Events (UnityAction, UnityEvent).
+// and UnityEngine.Events.UnityAction.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,14 +91,11 @@ namespace UnityEngine.SceneManagement
     {
         public int buildIndex { get; internal set; }
         public string name => "Scene" + buildIndex;
-        public bool isLoaded => true;
-        public bool IsValid() => true;
     }
 
     public static class SceneManager
     {
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static Scene GetActiveScene() => new Scene { buildIndex = Engine.activeScene };
         public static void LoadScene(int sceneBuildIndex) => Engine.pendingScene = sceneBuildIndex;
         internal static void RaiseLoaded(int index)
         {
@@ -111,27 +108,5 @@ namespace UnityEngine.SceneManagement
 
 namespace UnityEngine.Events
 {
-    public delegate void UnityAction();
-    public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-
-    [Serializable]
-    public class UnityEvent
-    {
-        List<UnityAction> calls = new List<UnityAction>();
-        public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
-        public void Invoke() { foreach (var c in calls.ToArray()) c(); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0>
-    {
-        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-        public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-        public void RemoveAllListeners() => calls.Clear();
-        public void Invoke(T0 arg0) { foreach (var c in calls.ToArray()) c(arg0); }
-    }
 }

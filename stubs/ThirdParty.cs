@@ -37,13 +37,8 @@ namespace UnityStandardAssets.ImageEffects
 {
     public class DepthOfField : MonoBehaviour
     {
-        public bool visualizeFocus;
-        public float focalLength = 10f;
-        public float focalSize = 0.05f;
         public float aperture = 0.5f;
         public Transform focalTransform;
-        public float maxBlurSize = 2f;
-        public bool highResolution;
     }
 }
 
@@ -52,6 +47,5 @@ namespace cakeslice
     public class Outline : MonoBehaviour
     {
         public int color;
-        public bool eraseRenderer;
     }
 }

@@ -62,7 +62,6 @@ namespace UnityEngine
 
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
         public Vector3 InverseTransformPoint(Vector3 p) => Div(Quaternion.Inverse(rotation) * (p - position), lossyScale);
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
         public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -70,7 +69,6 @@ namespace UnityEngine
             var d = worldPosition - position;
             if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
         }
-        public void Rotate(Vector3 eulers) => lr = (lr * Quaternion.Euler(eulers)).Normalized();
         public void Translate(Vector3 translation) => position += rotation * translation;
     }
 
@@ -79,6 +77,5 @@ namespace UnityEngine
         Rect rectField = new Rect(0, 0, 100, 100);
         public Rect rect { get => rectField; set => rectField = value; }
         public Vector2 sizeDelta { get => new Vector2(rectField.width, rectField.height); set { rectField.width = value.x; rectField.height = value.y; } }
-        public Vector2 anchoredPosition { get; set; }
     }
 }

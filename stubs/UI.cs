@@ -1,7 +1,6 @@
 // Stand-in for Unity's UI (UnityEngine.UI): the widgets keep what is set on them; no layout is computed, nothing is drawn.
 using System;
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
@@ -21,43 +20,33 @@ namespace UnityEngine.UI
         string textField = "";
         public virtual string text { get => textField; set => textField = value ?? ""; }
         public FontStyle fontStyle { get; set; }
-        public int fontSize { get; set; } = 14;
     }
 
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1;
     }
 
     public class Selectable : UIBehaviour { public bool interactable { get; set; } = true; }
 
-    public class Button : Selectable
-    {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
 
     public class Toggle : Selectable
     {
-        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
         bool on = true;
-        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-        public bool isOn { get => on; set { if (on == value) return; on = value; onValueChanged.Invoke(value); } }
+        public bool isOn { get => on; set => on = value; }
         public void Rebuild(CanvasUpdate executing) { }
     }
 
     public class Slider : Selectable
     {
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
         float v;
-        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
         public float minValue { get; set; }
         public float maxValue { get; set; } = 1;
         public float value
         {
             get => v;
-            set { var n = Mathf.Clamp(value, Math.Min(minValue, maxValue), Math.Max(minValue, maxValue)); if (n == v) return; v = n; onValueChanged.Invoke(n); }
+            set { var n = Mathf.Clamp(value, Math.Min(minValue, maxValue), Math.Max(minValue, maxValue)); v = n; }
         }
     }
 
@@ -68,20 +57,16 @@ namespace UnityEngine.UI
         {
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
-            public OptionData(string text, Sprite image) { this.text = text; this.image = image; }
             public string text { get; set; }
-            public Sprite image { get; set; }
         }
-        [Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         int v;
         public List<OptionData> options { get; set; } = new List<OptionData>();
-        public DropdownEvent onValueChanged { get; set; } = new DropdownEvent();
         public Text captionText { get; set; }
         public int value
         {
             get => v;
-            set { var n = Mathf.Clamp(value, 0, Math.Max(0, options.Count - 1)); if (n == v) return; v = n; RefreshShownValue(); onValueChanged.Invoke(n); }
+            set { var n = Mathf.Clamp(value, 0, Math.Max(0, options.Count - 1)); v = n; RefreshShownValue(); }
         }
         public void ClearOptions() { options.Clear(); v = 0; RefreshShownValue(); }
         public void AddOptions(List<OptionData> list) { options.AddRange(list); RefreshShownValue(); }
