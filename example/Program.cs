@@ -54,20 +54,21 @@ public static class Program
         Scenes.DayScene day = Scenes.Day;
         Console.WriteLine("3. Day " + LevelSettings.CurrentLvl + ", " + day.Clock.DateText.text + ", time " + day.Clock.TimeText.text);
         Scenes.Run(1f);
+        KeyCode pickUp = GameSettings.Player.settings.PickUp, throwKey = GameSettings.Player.settings.Throw;
         int thrown = 0;
         foreach (CreateNFillText parcel in LevelSettings.AllPackages.ToArray())
         {
             if (parcel == null || thrown == 3)
                 continue;
             day.Camera.LookAt(parcel.transform);
-            Host.SetKey(KeyCode.Mouse0, true);
+            Host.SetKey(pickUp, true);
             Scenes.Run(0.1f);
             Console.WriteLine("   picked up " + parcel.TypeOfPackage + ": " + Labels(parcel));
             bool accept = thrown % 2 == 0;
-            Host.SetKey(KeyCode.Space, true);
+            Host.SetKey(throwKey, true);
             Scenes.Run(0.1f);
-            Host.SetKey(KeyCode.Space, false);
-            Host.SetKey(KeyCode.Mouse0, false);
+            Host.SetKey(throwKey, false);
+            Host.SetKey(pickUp, false);
             Scenes.Throw(parcel, accept ? day.AcceptTube : day.RejectTube);
             Console.WriteLine("   thrown into the " + (accept ? "accept" : "reject") + " tube, the clock shows " + day.Clock.TimeText.text);
             thrown++;
