@@ -178,6 +178,7 @@ namespace UnityEngine
         public static float Round(float f) => (float)Math.Round(f);
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
+        public static float Log(float f, float p) => (float)Math.Log(f, p);
         public static float Sin(float f) => (float)Math.Sin(f);
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Sign(float f) => f >= 0 ? 1 : -1;

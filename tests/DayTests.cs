@@ -444,6 +444,11 @@ public class DayTests : GameTest
         StartDay(1);
         Func<bool[]> shown = () => Day.Trainings.Select(t => t.gameObject.activeSelf).ToArray();
         Assert.Equal(new[] { true, false, false }, shown());
+        int errors = Errors.Count;
+        Hold(Day.ConveyorStart); // a click on a button during the first hint
+        Host.SetKey(GameSettings.Player.settings.PickUp, false);
+        Scenes.Run(0.1f);
+        Assert.Equal(errors, Errors.Count);
 
         CreateNFillText parcel = Parcels()[1];
         Hold(parcel);

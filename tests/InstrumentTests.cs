@@ -414,8 +414,9 @@ public class InstrumentTests : GameTest
             Scenes.Run(2f);
         }
 
+        GameSettings.Player.settings.Unstick = KeyCode.U; // rebound in the options
         Look(stuck[0]);
-        Host.PressKey(KeyCode.Mouse1);
+        Host.PressKey(KeyCode.U);
         Scenes.Run(0.1f);
         Assert.False(stuck[0].InStick);
         Assert.True(parcel.Data.Weight.ErrorStickers);

@@ -109,6 +109,10 @@ public class MenuTests : GameTest
 
         Host.PressKey(KeyCode.Escape);
         Host.Frame();
+        ui.Resume();
+        Host.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.True(ui.PauseWindow.activeSelf); // the first Escape after Resume pauses
         ui.ExitToMainMenu();
         Host.Frame();
         Host.Frame();
@@ -312,7 +316,7 @@ public class MenuTests : GameTest
 
         options.resolutionDropdown.value = 1;
         options.textureQualityDropdown.value = 1;
-        options.antialiasingDropDown.value = 2;
+        options.antialiasingDropDown.value = 3;
         options.mainVolumeSlider.value = 0.3f;
         options.musicVolumeSlider.value = 0.2f;
         options.mouseSensitivitySlider.value = 0.8f;
@@ -323,7 +327,7 @@ public class MenuTests : GameTest
         Assert.Equal(KeyCode.UpArrow, GameSettings.Player.settings.Forward);
         Assert.Equal(1280, Screen.currentResolution.width);
         Assert.Equal(1, QualitySettings.masterTextureLimit);
-        Assert.Equal(4, QualitySettings.antiAliasing);
+        Assert.Equal(8, QualitySettings.antiAliasing);
         Assert.Equal(0.3f, AudioListener.volume, 3);
         Assert.Equal(0.04f, Scenes.Menu.Music.Music.volume, 3);
         Assert.True(Menu.MainWindow.activeSelf);
@@ -338,7 +342,7 @@ public class MenuTests : GameTest
         options = Scenes.Menu.Settings;
         Assert.Equal("UpArrow", options.Forward.text);
         Assert.Equal(1, options.resolutionDropdown.value);
-        Assert.Equal(2, options.antialiasingDropDown.value);
+        Assert.Equal(3, options.antialiasingDropDown.value);
         Assert.Equal(0.8f, options.mouseSensitivitySlider.value, 3);
         Assert.Equal("Deutsch", options.languageDropDown.options[options.languageDropDown.value].text);
 

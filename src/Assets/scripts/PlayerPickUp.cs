@@ -167,7 +167,7 @@ public class PlayerPickUp : MonoBehaviour {
 	}
 
 	void TryToEraseSticker() {
-		if (!target_in_hand && Input.GetKeyDown(GameSettings.Player.settings.PressToRotate)) {
+		if (!target_in_hand && Input.GetKeyDown(GameSettings.Player.settings.Unstick)) {
 			Ray ray = new Ray (camera_transform.position, camera_transform.forward);
 			bool thereIsHit = Physics.Raycast (ray, out _hit, target_distance_to_player + 4, (1 << 8));
 			if (thereIsHit) {
@@ -400,6 +400,7 @@ public class PlayerPickUp : MonoBehaviour {
 						}
 						ActivateInstrument();
 						SetDistanceScroll();
+						SetTrainingByPickUp();
 					}
 					if (_hit.transform.tag == "Book") {
 						_hit.transform.gameObject.GetComponent<Book>().OpenBook();
@@ -411,8 +412,6 @@ public class PlayerPickUp : MonoBehaviour {
 					if (_hit.transform.tag == "Box") {
 						LevelSettings.GameStart = true;
 					}
-
-					SetTrainingByPickUp();
 				}
 			}
 		}

@@ -227,6 +227,7 @@ public class UIScripts : MonoBehaviour
     public void Resume()
     {
         Click();
+        menuWasOpen = false;
         Time.timeScale = 1f;
         PauseWindow.SetActive(false);
         OptionsWindow.SetActive(false);

@@ -493,7 +493,7 @@ public class Settings : MonoBehaviour
             i++;
         }
         fullscreenToggle.isOn = data.fullscreen;
-        antialiasingDropDown.value = (int)Mathf.Sqrt(data.antialiasing);
+        antialiasingDropDown.value = data.antialiasing == 0 ? 0 : (int)Mathf.Log(data.antialiasing, 2);
         textureQualityDropdown.value = data.textureQuality;
         shadowQualityDropdown.value = data.shadowQuality;
         mainVolumeSlider.value = data.mainVolume / 100;
