@@ -313,6 +313,10 @@ public class MenuTests : GameTest
         Host.Frame();
         Assert.False(options.PanelToSetNewControl.activeSelf);
         Assert.Equal("UpArrow", options.Forward.text);
+        options.SetNewControl("Throw");
+        Host.PressKey(KeyCode.T);
+        Host.Frame();
+        Assert.Equal("T", options.Throw.text);
 
         options.resolutionDropdown.value = 1;
         options.textureQualityDropdown.value = 1;
@@ -346,7 +350,12 @@ public class MenuTests : GameTest
         Assert.Equal(0.8f, options.mouseSensitivitySlider.value, 3);
         Assert.Equal("Deutsch", options.languageDropDown.options[options.languageDropDown.value].text);
 
-        Assert.Equal(80f / 17f, StartDay(1).Move.mouse_sensitivity, 3);
+        Scenes.DayScene day = StartDay(1);
+        Assert.Equal(80f / 17f, day.Move.mouse_sensitivity, 3);
+        Hold(LevelSettings.AllPackages.First(p => p != null)); // the hints of a parcel in hand: Throw is T
+        Scenes.Run(0.3f);
+        Assert.Contains("T", day.Help.GetComponentsInChildren<UnityEngine.UI.Image>().Select(i => i.sprite?.name));
+        Assert.DoesNotContain(Errors, e => e.Contains("Нет спрайта"));
     }
 
     [Fact]
