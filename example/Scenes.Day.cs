@@ -95,7 +95,7 @@ public static partial class Scenes
         day.Camera = camera.transform;
         WalkSounds walk = player.AddComponent<WalkSounds>();
         walk.sourse = Sound("Steps", player.transform);
-        walk.clips = new[] { AudioClip.Create("Step", 0, 1, 44100, false) };
+        walk.clips = new[] { Clip("Step", 0.3f) };
         walk.TimeChillOut = 0.4f;
         day.Move = player.AddComponent<PlayerMoveAndRotate>();
         day.Move.walkSound = walk;
@@ -137,7 +137,10 @@ public static partial class Scenes
         Body(prefab, 1);
         Box(prefab, type == PackageInformation.TypeOfPackage.Mail ? new Vector3(0.4f, 0.3f, 0.05f) : new Vector3(0.5f, 0.5f, 0.5f));
         prefab.AddComponent<MeshRenderer>().material = new Material(name);
-        prefab.AddComponent<ItemSound>();
+        ItemSound sound = prefab.AddComponent<ItemSound>();
+        sound.EnterCollision = Sound("EnterCollision", prefab.transform, 0.3f);
+        sound.StayCollision = Sound("StayCollision", prefab.transform, 0.3f);
+        sound.ShakeCollision = Sound("ShakeCollision", prefab.transform, 0.3f);
         CreateNFillText labels = prefab.AddComponent<CreateNFillText>();
         labels.TypeOfPackage = type;
         labels.TextsNumber = Labels("Numbers", prefab.transform, "NumberUI", 2);

@@ -197,9 +197,8 @@ public static partial class Scenes
         go.transform.position = new Vector3(2f, 1f, 0.5f);
         day.Phone = go.AddComponent<Phone>();
         day.Phone.text = Txt("PhoneNumber Label", go.transform);
-        day.Phone.Ring = Sound("Ring", go.transform);
-        day.Phone.Ring.clip = AudioClip.Create("Ring", 2 * 44100, 1, 44100, false);
-        day.Phone.StopRing = Sound("StopRing", go.transform);
+        day.Phone.Ring = Sound("Ring", go.transform, 2);
+        day.Phone.StopRing = Sound("StopRing", go.transform, 3);
         day.Phone.AudioPhoneTexts = Sound("ClientVoice", go.transform);
         day.Phone.MyAudioPhoneTexts = Sound("MyVoice", go.transform);
         day.Phone.Messages = UI("Messages", go.transform).transform;
@@ -257,6 +256,7 @@ public static partial class Scenes
     {
         GameObject belt = Obj("Conveyor");
         belt.transform.position = new Vector3(0, 0.5f, 4.5f);
+        belt.transform.rotation = Quaternion.Euler(90, 0, 0); // as the model: its local down runs along the belt towards the player
         belt.AddComponent<MeshRenderer>().material = new Material("Belt");
         Box(belt, new Vector3(1, 0.1f, 3));
         day.Conveyor = belt.AddComponent<ConveyorScript>();

@@ -66,9 +66,17 @@ public static partial class Scenes
         return button;
     }
 
-    static AudioSource Sound(string name, Transform parent)
+    static AudioSource Sound(string name, Transform parent, float clipSeconds = 0)
     {
-        return Obj(name, parent).AddComponent<AudioSource>();
+        AudioSource source = Obj(name, parent).AddComponent<AudioSource>();
+        if (clipSeconds > 0)
+            source.clip = Clip(name, clipSeconds);
+        return source;
+    }
+
+    static AudioClip Clip(string name, float seconds)
+    {
+        return AudioClip.Create(name, (int)(seconds * 44100), 1, 44100, false);
     }
 
     static BoxCollider Box(GameObject go, Vector3 size, bool trigger = false)
@@ -122,6 +130,7 @@ public static partial class Scenes
         public SandBox SandBox;
         public Levels Levels;
         public MainSounds Music;
+        public RandomDeletePackageAtMenu Packages;
     }
 
     static MenuScene BuildMenu()
@@ -181,6 +190,11 @@ public static partial class Scenes
             new Levels.Level(1, "more parcels"),
             new Levels.Level(2, "weights")
         };
+
+        menu.Packages = Obj("MenuPackages").AddComponent<RandomDeletePackageAtMenu>();
+        menu.Packages.go = new GameObject[12];
+        for (int i = 0; i < menu.Packages.go.Length; i++)
+            menu.Packages.go[i] = Obj("Package (" + i + ")", menu.Packages.transform);
 
         menu.Music = Obj("MainMusic").AddComponent<MainSounds>();
         menu.Music.Music = menu.Music.gameObject.AddComponent<AudioSource>();

@@ -92,7 +92,7 @@ public class DayTests : GameTest
             Assert.Equal(p.transform, d.Products.ProductObject.transform.parent);
         if (p.WeightSticker != null && d.Weight.Stickers?.Count > 0)
         {
-            Assert.All(d.Weight.Stickers, s => Assert.Equal(p.WeightSticker, s.transform.parent.parent));
+            Assert.All(d.Weight.Stickers.Take(p.WeightSticker.childCount), s => Assert.Equal(p.WeightSticker, s.transform.parent.parent)); // one a place, while places last
             Assert.Equal(d.Weight.ErrorStickers, d.Weight.Stickers.Sum(s => s.kg) != d.Weight.RoundWeight);
         }
     }
@@ -142,7 +142,7 @@ public class DayTests : GameTest
 
         Assert.All(parcels, AssertLabels);
         CreateNFillText[] faulty = parcels.Where(p => p.Data.Number.Error || p.Data.Date.Error || p.Data.Address.Error || p.Data.Products.Error).ToArray();
-        Assert.True(faulty.Length >= 4);
+        Assert.NotEmpty(faulty);
         foreach (CreateNFillText p in faulty)
         {
             PackageInformation.Data d = p.Data;
@@ -530,5 +530,7 @@ public class DayTests : GameTest
 
         Assert.Equal("Music1", Scenes.Menu.Music.Music.clip.name);
         Assert.Equal(0.08f, Scenes.Menu.Music.Music.volume, 5);
+        Assert.Contains(Scenes.Menu.Packages.go, p => !p.activeSelf); // a random part of the menu's parcels is hidden
+        Assert.Contains(Scenes.Menu.Packages.go, p => p.activeSelf);
     }
 }

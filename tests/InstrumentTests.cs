@@ -367,8 +367,9 @@ public class InstrumentTests : GameTest
         Dial("5");
         Press(day.Keypad["PHONE"]);
         Assert.True(day.Phone.Ring.isPlaying);
-        Assert.Empty(Listen(5));
+        Assert.Empty(Listen(3));
         Assert.False(day.Phone.Ring.isPlaying);
+        Assert.True(day.Phone.StopRing.isPlaying); // the hang-up tone
         Assert.Equal(string.Empty, day.Phone.text.text);
     }
 
@@ -455,7 +456,7 @@ public class InstrumentTests : GameTest
         Hold(day.ConveyorStart);
         Assert.True(day.Conveyor.conveyorOn);
         Vector3 forward = load.velocity;
-        Assert.Equal(1, forward.magnitude, 3);
+        Assert.Equal(-1, forward.z, 3); // along the belt towards the player
         Release();
         Assert.False(day.Conveyor.conveyorOn);
 
@@ -503,6 +504,7 @@ public class InstrumentTests : GameTest
         Host.SetKey(KeyCode.UpArrow, true);
         Scenes.Run(0.5f);
         Assert.True(player.velocity.z > 5);
+        Assert.True(day.Move.walkSound.sourse.isPlaying);
         Host.SetKey(KeyCode.UpArrow, false);
         Scenes.Run(0.5f);
         Assert.True(player.velocity.magnitude < 0.1f);
@@ -530,6 +532,8 @@ public class InstrumentTests : GameTest
         Scenes.Run(0.1f);
         Assert.Null(LevelSettings.GameObjectInHand);
         Assert.Equal(10, parcel.GetComponent<Rigidbody>().velocity.magnitude, 3);
+        parcel.SendMessage("OnCollisionEnter", new Collision(Col(day.Conveyor), new Vector3(0, 0, -12)));
+        Assert.True(parcel.GetComponent<ItemSound>().EnterCollision.isPlaying); // it hits the belt, and sounds
     }
 
     [Fact]
