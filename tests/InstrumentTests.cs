@@ -456,6 +456,7 @@ public class InstrumentTests : GameTest
         Hold(day.ConveyorStart);
         Assert.True(day.Conveyor.conveyorOn);
         Vector3 forward = load.velocity;
+        Assert.Equal(1, forward.magnitude, 3);
         Assert.Equal(-1, forward.z, 3); // along the belt towards the player
         Release();
         Assert.False(day.Conveyor.conveyorOn);
