@@ -164,8 +164,9 @@ public static partial class Scenes
         labels.ImageCall = Obj("Calls", prefab.transform).transform;
         Obj("Call", labels.ImageCall).AddComponent<SpriteRenderer>();
         labels.WeightSticker = Obj("WeightStickers", prefab.transform).transform;
-        for (int i = 0; i < 5; i++)
-            Obj("StickerPlace", labels.WeightSticker).transform.localPosition = new Vector3(-0.2f + 0.1f * i, 0.26f, 0);
+        // 20 kg in 0.5 kg stickers is 40; SetStickersWeights never fills one of the places, so 41, in rows of 7 on the top
+        for (int i = 0; i < 41; i++)
+            Obj("StickerPlace", labels.WeightSticker).transform.localPosition = new Vector3(-0.21f + 0.07f * (i % 7), 0.26f, -0.21f + 0.07f * (i / 7));
         return prefab;
     }
 

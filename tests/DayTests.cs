@@ -92,7 +92,7 @@ public class DayTests : GameTest
             Assert.Equal(p.transform, d.Products.ProductObject.transform.parent);
         if (p.WeightSticker != null && d.Weight.Stickers?.Count > 0)
         {
-            Assert.All(d.Weight.Stickers.Take(p.WeightSticker.childCount), s => Assert.Equal(p.WeightSticker, s.transform.parent.parent)); // one a place, while places last
+            Assert.All(d.Weight.Stickers, s => Assert.Equal(p.WeightSticker, s.transform.parent.parent));
             Assert.Equal(d.Weight.ErrorStickers, d.Weight.Stickers.Sum(s => s.kg) != d.Weight.RoundWeight);
         }
     }
