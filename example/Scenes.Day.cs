@@ -147,7 +147,7 @@ public static partial class Scenes
         labels.TextsDateDelivery = Labels("Dates", prefab.transform, "DateUI", 2);
         labels.TextsCountry = Labels("Countries", prefab.transform, "CountryUI", 2);
         labels.TextsCountrySender = Labels("CountrySenders", prefab.transform, "CountrySenderUI", 1);
-        labels.TextsAddress = Labels("Addresses", prefab.transform, "AddressUI", 1);
+        labels.TextsAddress = Labels("Addresses", prefab.transform, "AddressUI", 2);
         labels.ImageTypeDelivery = Obj("Types", prefab.transform).transform;
         Obj("Type", labels.ImageTypeDelivery).AddComponent<SpriteRenderer>();
         Obj("Type (1)", labels.ImageTypeDelivery).AddComponent<SpriteRenderer>();
@@ -160,12 +160,13 @@ public static partial class Scenes
             barcode.transform.localPosition = new Vector3(0, 0, -0.26f);
             Box(barcode.gameObject, new Vector3(0.3f, 0.2f, 0.01f));
         }
-        labels.TextsPart = Labels("Parts", prefab.transform, "PartUI", 1);
+        labels.TextsPart = Labels("Parts", prefab.transform, "PartUI", 2);
         labels.ImageCall = Obj("Calls", prefab.transform).transform;
         Obj("Call", labels.ImageCall).AddComponent<SpriteRenderer>();
+        Obj("Call (1)", labels.ImageCall).AddComponent<SpriteRenderer>();
         labels.WeightSticker = Obj("WeightStickers", prefab.transform).transform;
-        // 20 kg in 0.5 kg stickers is 40; SetStickersWeights never fills one of the places, so 41, in rows of 7 on the top
-        for (int i = 0; i < 41; i++)
+        // 20 kg in 0.5 kg stickers is 40: a place each, in rows of 7 on the top
+        for (int i = 0; i < 40; i++)
             Obj("StickerPlace", labels.WeightSticker).transform.localPosition = new Vector3(-0.21f + 0.07f * (i % 7), 0.26f, -0.21f + 0.07f * (i / 7));
         return prefab;
     }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -60,6 +61,18 @@ public class DayPreparationTests : GameTest
         Assert.Equal(99999f, LevelSettings.GameSecond);
         Assert.Equal(0, LevelSettings.TicketsToCanError);
         Assert.Empty(LevelSettings.UnlockInstruments);
+
+        // the random rules reach every country and each of their variants
+        var countries = new List<CountrySettings.CountryData>();
+        for (int i = 0; i < 40; i++)
+        {
+            LevelSettings.PrepareLevel(1005);
+            countries.AddRange(LevelSettings.CountryData);
+        }
+        Assert.Contains(countries, c => c.Country == PropertyPackage.CountryEnum.Country4 && c.PlusDayToDelivery > 0);
+        Assert.True(countries.Where(c => c.ExceptProducts != null).Select(c => string.Join(",", c.ExceptProducts.Select(p => p.Name))).Distinct().Count() > 2);
+        Assert.True(countries.Where(c => c.OnlyPackage != null).Select(c => string.Join(",", c.OnlyPackage)).Distinct().Count() > 2);
+        Assert.True(countries.Where(c => c.OnlyTypeDelivery != null).Select(c => string.Join(",", c.OnlyTypeDelivery)).Distinct().Count() > 2);
     }
 
     [Fact]

@@ -124,7 +124,7 @@ public class DayTests : GameTest
     public void LaterDaysLabelsShowAddressBarcodeGroupPartCallSignProductAndWeightStickers()
     {
         StartDay(30);
-        CreateNFillText[] parcels = Parcels().Concat(Enumerable.Range(0, 5).Select(_ => Make())).ToArray();
+        CreateNFillText[] parcels = Parcels().Concat(Enumerable.Range(0, 40).Select(_ => Make())).ToArray();
 
         Assert.All(parcels, AssertLabels);
         Assert.All(parcels, p => Assert.True(p.Data.Address.Active && p.Data.CountrySender.Active && p.Data.Weight.Active));
@@ -132,6 +132,11 @@ public class DayTests : GameTest
         Assert.Contains(parcels, p => p.Data.Part.Active);
         Assert.Contains(parcels, p => p.Data.Products.Active);
         Assert.Contains(parcels, p => p.Data.Weight.Stickers.Count > 0);
+        // a label may take any of its places, the last one too
+        foreach (Func<CreateNFillText, Transform> places in new Func<CreateNFillText, Transform>[] { p => p.TextsNumber, p => p.TextsDateDelivery,
+            p => p.TextsCountry, p => p.TextsAddress, p => p.TextsBarcode, p => p.TextsPart, p => p.ImageTypeDelivery, p => p.ImageCall })
+            Assert.Contains(parcels, p => places(p).GetChild(places(p).childCount - 1).gameObject.activeSelf);
+        Assert.Contains(parcels, p => p.WeightSticker.GetChild(p.WeightSticker.childCount - 1).childCount > 0);
     }
 
     [Fact]

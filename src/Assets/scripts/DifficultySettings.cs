@@ -345,30 +345,30 @@ public class DifficultySettings : MonoBehaviour
         int currentLvl = LevelSettings.CurrentLvl;
         if (ItUseInThatLvl("PlusDayToDelivery"))
         {
-            result[Random.Range(0, count - 1)].PlusDayToDelivery = Random.Range(1, 5);
+            result[Random.Range(0, count)].PlusDayToDelivery = Random.Range(1, 5);
         }
         CountrySettings.CountryData Country;
 
 
         if (ItUseInThatLvl("Products"))
         {
-            Country = result[Random.Range(0, count - 1)];
-            if (Random.Range(0, 1) == 0)
+            Country = result[Random.Range(0, count)];
+            if (Random.Range(0, 2) == 0)
             {
-                if (Random.Range(0, 1) == 0)
+                if (Random.Range(0, 2) == 0)
                 {
                     Country.ExceptProducts = new OtherSettings.Product[] { OtherSettings.SearchProduct("Drugs"), OtherSettings.SearchProduct("Weapon") };
                 }
-                else if (Random.Range(0, 1) == 0)
+                else if (Random.Range(0, 2) == 0)
                 {
                     Country.ExceptProducts = new OtherSettings.Product[] { OtherSettings.SearchProduct("Drugs") };
                 }
-                else if (Random.Range(0, 1) == 0)
+                else if (Random.Range(0, 2) == 0)
                 {
                     Country.ExceptProducts = new OtherSettings.Product[] { OtherSettings.SearchProduct("Weapon") };
 
                 }
-                else if (Random.Range(0, 1) == 0)
+                else if (Random.Range(0, 2) == 0)
                 {
                     Country.ExceptProducts = new OtherSettings.Product[] { OtherSettings.SearchProduct("Fruits"), OtherSettings.SearchProduct("Fish") };
 
@@ -383,23 +383,23 @@ public class DifficultySettings : MonoBehaviour
             {
                 Country.ExceptProducts = OtherSettings.GetRandomProducts();
             }
-            Country = result[Random.Range(0, count - 1)];
-            if (Random.Range(0, 1) == 0)
+            Country = result[Random.Range(0, count)];
+            if (Random.Range(0, 2) == 0)
             {
-                if (Random.Range(0, 1) == 0)
+                if (Random.Range(0, 2) == 0)
                 {
                     Country.ExceptProducts = new OtherSettings.Product[] { OtherSettings.SearchProduct("Drugs"), OtherSettings.SearchProduct("Weapon") };
                 }
-                else if (Random.Range(0, 1) == 0)
+                else if (Random.Range(0, 2) == 0)
                 {
                     Country.ExceptProducts = new OtherSettings.Product[] { OtherSettings.SearchProduct("Drugs") };
                 }
-                else if (Random.Range(0, 1) == 0)
+                else if (Random.Range(0, 2) == 0)
                 {
                     Country.ExceptProducts = new OtherSettings.Product[] { OtherSettings.SearchProduct("Weapon") };
 
                 }
-                else if (Random.Range(0, 1) == 0)
+                else if (Random.Range(0, 2) == 0)
                 {
                     Country.ExceptProducts = new OtherSettings.Product[] { OtherSettings.SearchProduct("Fruits"), OtherSettings.SearchProduct("Fish") };
 
@@ -419,10 +419,10 @@ public class DifficultySettings : MonoBehaviour
         }
         if (ItUseInThatLvl("OnlyTypePackage"))
         {
-            Country = result[Random.Range(0, count - 1)];
-            if (Random.Range(0, 1) == 0)
+            Country = result[Random.Range(0, count)];
+            if (Random.Range(0, 2) == 0)
             {
-                if (Random.Range(0, 1) == 0)
+                if (Random.Range(0, 2) == 0)
                 {
                     Country.OnlyPackage = new PackageInformation.TypeOfPackage[] { PackageInformation.TypeOfPackage.RoundBox };
                 }
@@ -435,12 +435,12 @@ public class DifficultySettings : MonoBehaviour
             {
                 Country.OnlyPackage = new PackageInformation.TypeOfPackage[] { PackageInformation.TypeOfPackage.Box, PackageInformation.TypeOfPackage.Mail };
             }
-            if (currentLvl > 1002 && Random.Range(0, 1) == 0)
+            if (currentLvl > 1002 && Random.Range(0, 2) == 0)
             {
-                Country = result[Random.Range(0, count - 1)];
-                if (Random.Range(0, 1) == 0)
+                Country = result[Random.Range(0, count)];
+                if (Random.Range(0, 2) == 0)
                 {
-                    if (Random.Range(0, 1) == 0)
+                    if (Random.Range(0, 2) == 0)
                     {
                         Country.OnlyPackage = new PackageInformation.TypeOfPackage[] { PackageInformation.TypeOfPackage.RoundBox };
                     }
@@ -458,10 +458,10 @@ public class DifficultySettings : MonoBehaviour
 
         if (ItUseInThatLvl("TypeDelivery"))
         {
-            Country = result[Random.Range(0, count - 1)];
-            if (Random.Range(0, 1) == 0)
+            Country = result[Random.Range(0, count)];
+            if (Random.Range(0, 2) == 0)
             {
-                if (Random.Range(0, 1) == 0)
+                if (Random.Range(0, 2) == 0)
                 {
                     Country.OnlyTypeDelivery = new PropertyPackage.TypeDeliveryEnum[] { PropertyPackage.TypeDeliveryEnum.Air, PropertyPackage.TypeDeliveryEnum.Car };
                 }
@@ -474,12 +474,12 @@ public class DifficultySettings : MonoBehaviour
             {
                 Country.OnlyTypeDelivery = new PropertyPackage.TypeDeliveryEnum[] { PropertyPackage.TypeDeliveryEnum.Railroad, PropertyPackage.TypeDeliveryEnum.Car };
             }
-            if (currentLvl > 1002 && Random.Range(0, 1) == 0)
+            if (currentLvl > 1002 && Random.Range(0, 2) == 0)
             {
-                Country = result[Random.Range(0, count - 1)];
-                if (Random.Range(0, 1) == 0)
+                Country = result[Random.Range(0, count)];
+                if (Random.Range(0, 2) == 0)
                 {
-                    if (Random.Range(0, 1) == 0)
+                    if (Random.Range(0, 2) == 0)
                     {
                         Country.OnlyTypeDelivery = new PropertyPackage.TypeDeliveryEnum[] { PropertyPackage.TypeDeliveryEnum.Air, PropertyPackage.TypeDeliveryEnum.Car };
                     }
@@ -496,7 +496,7 @@ public class DifficultySettings : MonoBehaviour
         }
         if (ItUseInThatLvl("Radioactivity"))
         {
-            Country = result[Random.Range(0, count - 1)];
+            Country = result[Random.Range(0, count)];
             Country.canRadiactivity = true;
         }
         return result;
@@ -875,13 +875,13 @@ public class DifficultySettings : MonoBehaviour
             return result;
         }
 
-        if (currentLvl <= StartDocumentLvl() + 3)
-        {
-            percent = 55;
-        }
-        else if (currentLvl <= StartDocumentLvl() + 1)
+        if (currentLvl <= StartDocumentLvl() + 1)
         {
             percent = 60;
+        }
+        else if (currentLvl <= StartDocumentLvl() + 3)
+        {
+            percent = 55;
         }
         else
         {

@@ -93,7 +93,7 @@ public class CreateNFillText : MonoBehaviour {
 
         if (Data.Call != null && array.Length > 0) {
             if (Data.Call.Active) {
-                counter = Random.Range(0, array.Length - 1);
+                counter = Random.Range(0, array.Length);
                 array[counter].gameObject.SetActive(true);
 
                 Data.Call.ImageObject = array[counter];
@@ -109,7 +109,7 @@ public class CreateNFillText : MonoBehaviour {
 
         if (Data.TypeDelivery != null && array.Length > 0) {
             if ((Data.TypeDelivery.Active) && (!Data.TypeDelivery.ErrorClearType)) {
-                counter = Random.Range(0, array.Length - 1);
+                counter = Random.Range(0, array.Length);
                 array[counter].gameObject.SetActive(true);
                 array[counter].sprite = Data.TypeDelivery.texture;
 
@@ -126,7 +126,7 @@ public class CreateNFillText : MonoBehaviour {
 
         if (Data.Address != null && array.Length > 0) {
             if (Data.Address.Active) {
-                counter = Random.Range(0, array.Length - 1);
+                counter = Random.Range(0, array.Length);
                 array[counter].gameObject.SetActive(true);
                 array[counter].text = Data.Address.Text;
 
@@ -143,7 +143,7 @@ public class CreateNFillText : MonoBehaviour {
 
         if (Data.Part != null && array.Length > 0) {
             if (Data.Part.Active) {
-                counter = Random.Range(0, array.Length - 1);
+                counter = Random.Range(0, array.Length);
                 array[counter].gameObject.SetActive(true);
                 array[counter].text = Data.Part.Text;
 
@@ -160,7 +160,7 @@ public class CreateNFillText : MonoBehaviour {
 
         if (Data.Barcode != null && array.Length > 0) {
             if (Data.Barcode.Active) {
-                counter = Random.Range(0, array.Length - 1);
+                counter = Random.Range(0, array.Length);
                 array[counter].gameObject.SetActive(true);
                 array[counter].text = Data.Barcode.Text;
 
@@ -177,7 +177,7 @@ public class CreateNFillText : MonoBehaviour {
 
         if (Data.Country != null && array.Length > 0) {
             if (Data.Country.Active) {
-                counter = Random.Range(0, array.Length - 1);
+                counter = Random.Range(0, array.Length);
                 array[counter].gameObject.SetActive(true);
                 array[counter].text = Data.Country.Text;
                 Data.Country.TextObject = array[counter];
@@ -191,7 +191,7 @@ public class CreateNFillText : MonoBehaviour {
 
         if (Data.CountrySender != null && array.Length > 0) {
             if (Data.CountrySender.Active) {
-                counter = Random.Range(0, array.Length - 1);
+                counter = Random.Range(0, array.Length);
                 array[counter].gameObject.SetActive(true);
 				array[counter].text = Data.CountrySender.Text;
                 Data.CountrySender.TextObject = array[counter];
@@ -207,7 +207,7 @@ public class CreateNFillText : MonoBehaviour {
 
         if (Data.Date != null && array.Length > 0) {
             if (Data.Date.Active) {
-                counter = Random.Range(0, array.Length - 1);
+                counter = Random.Range(0, array.Length);
                 array[counter].gameObject.SetActive(true);
                 array[counter].text = Data.Date.Text;
 
@@ -224,7 +224,7 @@ public class CreateNFillText : MonoBehaviour {
 
         if ((Data.Number != null) && (array.Length > 0)) {
             if ((Data.Number.Active) && (!Data.Number.Error)) {
-                counter = Random.Range(0, array.Length - 1);
+                counter = Random.Range(0, array.Length);
                 array[counter].gameObject.SetActive(true);
                 array[counter].text = Data.Number.Text;
 
@@ -250,7 +250,7 @@ public class CreateNFillText : MonoBehaviour {
 
         foreach (var sticker in Data.Weight.Stickers) {
             if (re_copy_.Count > 1) {
-                int random = Random.Range(1, re_copy_.Count - 1);
+                int random = Random.Range(1, re_copy_.Count);
                 Transform pos = re_copy_[random];
 
                 re_copy_.Remove(re_copy_[random]);
