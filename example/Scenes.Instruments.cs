@@ -258,7 +258,7 @@ public static partial class Scenes
         belt.transform.position = new Vector3(0, 0.5f, 4.5f);
         belt.transform.rotation = Quaternion.Euler(90, 0, 0); // as the model: its local down runs along the belt towards the player
         belt.AddComponent<MeshRenderer>().material = new Material("Belt");
-        Box(belt, new Vector3(1, 0.1f, 3));
+        Box(belt, new Vector3(1, 3, 0.1f)); // in its local axes: the length along its local y, which the turn lays along the belt
         day.Conveyor = belt.AddComponent<ConveyorScript>();
         day.Conveyor.conveyorDriveSpeed = 1;
         day.Conveyor.conveyorBeltMaterialOffsetConstant = 1;

@@ -1,5 +1,6 @@
 // Stand-in for Unity's physics: nothing is simulated. Colliders and Rigidbodies keep their values;
-// Physics.Raycast tests axis-aligned BoxColliders; collisions and triggers are delivered by the host (SendMessage).
+// Physics.Raycast tests the axis-aligned bounds of BoxColliders (size and center in the local axes of their turned
+// transform); collisions and triggers are delivered by the host (SendMessage).
 using System;
 
 namespace UnityEngine
@@ -96,8 +97,11 @@ namespace UnityEngine
                 {
                     if (!(c is BoxCollider b) || b.destroyed || !b.enabled || (b.isTrigger && !queriesHitTriggers)) continue;
                     var s = b.transform.lossyScale;
-                    var half = Vector3.Scale(b.size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))) * 0.5f;
-                    var ctr = b.transform.position + Vector3.Scale(b.center, s);
+                    var r = b.transform.rotation;
+                    var h = Vector3.Scale(b.size, new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z))) * 0.5f;
+                    Vector3 hx = r * new Vector3(h.x, 0, 0), hy = r * new Vector3(0, h.y, 0), hz = r * new Vector3(0, 0, h.z);
+                    var half = new Vector3(Math.Abs(hx.x) + Math.Abs(hy.x) + Math.Abs(hz.x), Math.Abs(hx.y) + Math.Abs(hy.y) + Math.Abs(hz.y), Math.Abs(hx.z) + Math.Abs(hy.z) + Math.Abs(hz.z));
+                    var ctr = b.transform.position + r * Vector3.Scale(b.center, s);
                     if (!Slab(o.x - ctr.x, d.x, half.x, out var n0, out var f0) || !Slab(o.y - ctr.y, d.y, half.y, out var n1, out var f1) || !Slab(o.z - ctr.z, d.z, half.z, out var n2, out var f2)) continue;
                     float tn = Math.Max(n0, Math.Max(n1, n2)), tf = Math.Min(f0, Math.Min(f1, f2));
                     if (tn > tf || tn < 0 || tn > maxDistance || tn >= best) continue;

@@ -367,7 +367,7 @@ public class InstrumentTests : GameTest
         Dial("5");
         Press(day.Keypad["PHONE"]);
         Assert.True(day.Phone.Ring.isPlaying);
-        Assert.Empty(Listen(3));
+        Assert.Empty(Listen(5)); // one or two rings of 2 s
         Assert.False(day.Phone.Ring.isPlaying);
         Assert.True(day.Phone.StopRing.isPlaying); // the hang-up tone
         Assert.Equal(string.Empty, day.Phone.text.text);

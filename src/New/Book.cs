@@ -120,7 +120,7 @@ public class Book : MonoBehaviour
 
         if (bookInformation.WeightStickers)
         {
-            if (bookInformation.MinMaxWeightData.Count == 0)
+            if (bookInformation.MinMaxWeightData.Count == 0 || !DifficultySettings.ItUseInThatLvl("Weight", false))
                 lastPage = FillPage(50f, lastPage, "Weight rules", TextVariations.Caption, null, false, true);
             lastPage = FillPage(200f, lastPage, "Weight stickers:", TextVariations.MiniCaption);
             lastPage = FillPage(0f, lastPage, "All parcels (except mail) through air transportation should be with weight stickers.", TextVariations.HorizontalText);
@@ -405,7 +405,7 @@ public class Book : MonoBehaviour
         Vector3 newpageposition = newPagePosition;
         newpageposition.y = newpageposition.y - 0.001f*Sheets.Count;
         page.transform.SetParent(transform);
-        page.transform.localPosition = newPagePosition;
+        page.transform.localPosition = newpageposition;
         page.transform.localEulerAngles = newPageRotation;
         Sheet sheet = new Sheet();
         sheet.transform = page.transform;
@@ -645,7 +645,7 @@ public class Book : MonoBehaviour
                 if (angle > 0) angle = 20;
                 else angle = -20;
 
-                float angle2 = strCover.Angle - strCover.AngleClose;
+                float angle2 = strCover.AngleClose - strCover.Angle;
                 if (angle2 < 20 && angle2 > -20)
                 {
                     angle = angle2;
@@ -661,7 +661,7 @@ public class Book : MonoBehaviour
                 if (angle > 0) angle = 20;
                 else angle = -20;
 
-                float angle2 = strCover.Angle - strCover.AngleOpen;
+                float angle2 = strCover.AngleOpen - strCover.Angle;
                 if (angle2 < 20 && angle2 > -20)
                 {
                     angle = angle2;

@@ -72,6 +72,16 @@ public class PlayerPickUp : MonoBehaviour {
 		TryToEraseSticker ();
 		TryToButton ();
 		DrawHelp ();
+
+		// the page keys are read each frame, as key-downs last one frame
+		if (target != null && target.tag == "Book" && Input.GetKey (GameSettings.Player.settings.PickUp)) {
+			if (Input.GetKeyDown (GameSettings.Player.settings.PreviousPage)) {
+				target.GetComponent<Book>().ChangePage(false);
+			}
+			if (Input.GetKeyDown (GameSettings.Player.settings.NextPage)) {
+				target.GetComponent<Book>().ChangePage(true);
+			}
+		}
 	}
 
 	void FixedUpdate () {
@@ -257,15 +267,6 @@ public class PlayerPickUp : MonoBehaviour {
 
 	void BookMoveAndRotate() {
 		KeepObjectForwardPlayerWithoutRotation();
-		
-		if (Input.GetKey (GameSettings.Player.settings.PickUp)) {
-			if (Input.GetKeyDown (GameSettings.Player.settings.PreviousPage)) {
-				target.GetComponent<Book>().ChangePage(false);
-			}
-			if (Input.GetKeyDown (GameSettings.Player.settings.NextPage)) {
-				target.GetComponent<Book>().ChangePage(true);
-			}
-		}
 	}
 
 

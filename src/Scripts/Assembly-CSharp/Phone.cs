@@ -77,6 +77,8 @@ public class Phone : MonoBehaviour
     private void UnphoneToNumber()
     {
         StopAllCoroutines();
+        Ring.Stop();
+        LevelSettings.MessageOnline = false;
         StartCoroutine(StopPlayTextArray());
     }
 
@@ -106,7 +108,7 @@ public class Phone : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
         LevelSettings.MessageOnline = true;
         Ring.Play();
-        int random = UnityEngine.Random.Range(1, 2);
+        int random = UnityEngine.Random.Range(1, 3);
         for (int i = 0; i < random; i++)
         {
             yield return new WaitForSeconds(2);

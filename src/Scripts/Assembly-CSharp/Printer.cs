@@ -37,7 +37,7 @@ public class Printer : MonoBehaviour
 
     internal void PrintFirst(CreateNFillText target)
     {
-        int n = UnityEngine.Random.Range(0, Sheets.Length - 1);
+        int n = UnityEngine.Random.Range(0, Sheets.Length);
         Monitor newSheet = PoolObject.GetFreeGameObject(Sheets[n].gameObject).GetComponent<Monitor>();
         newSheet.SetVars(target);
         newSheet.transform.SetParent(Parent);

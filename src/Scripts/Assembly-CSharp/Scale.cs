@@ -24,7 +24,7 @@ public class Scale : MonoBehaviour {
     {
         if (valueTransform != null)
         {
-            Quaternion q = new Quaternion(0, 0, 0, 0);
+            Quaternion q = Quaternion.identity;
             valueTransform.localRotation = q;
         }
         float NeedValue = GetValueFromColliders();

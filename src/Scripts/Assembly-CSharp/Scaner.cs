@@ -144,6 +144,7 @@ public class Scaner : MonoBehaviour
 
     private void OnTriggerExit(Collider other)
     {
+        SetLastMaterial(GetCreateAndFill(other.gameObject));
         In.Remove(other.gameObject);
     }
 

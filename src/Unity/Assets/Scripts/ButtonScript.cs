@@ -137,12 +137,14 @@ public class ButtonScript : MonoBehaviour
                     SCM.SetInDeactive();
 
 				pressed = false;
+				NeedToToogleOff = false;
 			}
 		}
 
 		foreach (ButtonScript bs in UnHoldThis)
 		{
-			bs.UnpressButton();
+			if(bs != null)
+				bs.UnpressButton();
 		}
 	}
 
@@ -206,7 +208,8 @@ public class ButtonScript : MonoBehaviour
 			}
 			else
 			{
-				CC.SetInActive();
+				if(CC != null)
+					CC.SetInActive();
 
 				PressButton();
 			}
@@ -231,6 +234,7 @@ public class ButtonScript : MonoBehaviour
                         SCM.SetInDeactive();
                     
 					pressed = false;
+					NeedToToogleOff = false;
 				}
 				else
 				{

@@ -362,7 +362,7 @@ public class Instrument : MonoBehaviour
 
         //Раз в секунду идет луч вперед
         RaycastHit hit;
-        Ray RayToCast = new Ray(transform.position, str);
+        Ray RayToCast = new Ray((positionToScan != null ? positionToScan : transform).position, str);
         if (Physics.Raycast(RayToCast, out hit, 8))
         {
             Transform t = hit.collider.transform;
@@ -434,7 +434,7 @@ public class Instrument : MonoBehaviour
         
         //Раз в секунду идет луч вперед
         RaycastHit hit;
-        Ray RayToCast = new Ray(transform.position, str);
+        Ray RayToCast = new Ray((positionToScan != null ? positionToScan : transform).position, str);
         if (Physics.Raycast(RayToCast, out hit, 8))
         {
             Transform t = hit.collider.transform;
