@@ -243,7 +243,7 @@ public static partial class Scenes
         settings.fullscreenToggle = UI("Fullscreen", w).AddComponent<Toggle>();
         settings.resolutionDropdown = Drop("Resolution", w);
         settings.textureQualityDropdown = Drop("TextureQuality", w, "Full", "Half", "Quarter", "Eighth");
-        settings.shadowQualityDropdown = Drop("ShadowQuality", w, "Off", "Hard", "Soft", "All");
+        settings.shadowQualityDropdown = Drop("ShadowQuality", w, "Off", "Hard", "All");
         settings.antialiasingDropDown = Drop("Antialiasing", w, "Off", "2x", "4x", "8x");
         settings.languageDropDown = Drop("Language", w);
         ui.LanguageChange = settings.languageDropDown;

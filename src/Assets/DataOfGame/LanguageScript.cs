@@ -184,12 +184,10 @@ public class LanguageScript : MonoBehaviour {
         {
             return true;
         }
-        try
+        if (Int32.TryParse(var, out Int32 fromBase))
         {
-            Int32 fromBase = Convert.ToInt32(var, 16);
             return true;
         }
-        catch { }
 
 
 

@@ -14,7 +14,7 @@ public class MainSounds : MonoBehaviour {
 
     IEnumerator StartMusic()
     {
-        if (GameSettings.Player == null)
+        while (GameSettings.Player == null)
         {
             yield return new WaitForSeconds(0.1f);
         }

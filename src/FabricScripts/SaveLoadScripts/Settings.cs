@@ -44,7 +44,7 @@ public class Settings : MonoBehaviour
             resolutionHZ = Screen.currentResolution.refreshRate;
             antialiasing = 0;
             textureQuality = QualitySettings.masterTextureLimit;
-            shadowQuality = 3;
+            shadowQuality = 2;
             mainVolume = 50f;
             musicVolume = 10f;
             mouseSensitivity = 50f;
@@ -137,6 +137,7 @@ public class Settings : MonoBehaviour
                         return;
 
                     SetKey(vKey);
+                    return;
                 }
             }
         }

@@ -20,6 +20,7 @@ public class LevelElement : MonoBehaviour
         if (itsLastLvl)
         {
             LoadManager.LoadAndPrepareLevel(1, ThisLevel);
+            return;
         }
         if (!itsOpenLvl)
         {
