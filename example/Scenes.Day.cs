@@ -165,8 +165,8 @@ public static partial class Scenes
         Obj("Call", labels.ImageCall).AddComponent<SpriteRenderer>();
         Obj("Call (1)", labels.ImageCall).AddComponent<SpriteRenderer>();
         labels.WeightSticker = Obj("WeightStickers", prefab.transform).transform;
-        // 20 kg in 0.5 kg stickers is 40: a place each, in rows of 7 on the top
-        for (int i = 0; i < 40; i++)
+        // 20 kg and a sticker error of up to 1.5 kg in 0.5 kg stickers is 43: a place each, in rows of 7 on the top
+        for (int i = 0; i < 43; i++)
             Obj("StickerPlace", labels.WeightSticker).transform.localPosition = new Vector3(-0.21f + 0.07f * (i % 7), 0.26f, -0.21f + 0.07f * (i / 7));
         return prefab;
     }

@@ -69,7 +69,7 @@ public class PackageInformation : MonoBehaviour {
 
 			List<Error> listAllErrors = new List<Error>();
 
-			int NumberOfErrors = Random.Range(1, 2);
+			int NumberOfErrors = Random.Range(1, 3);
 
 			if (type == TypeOfPackage.Box || type == TypeOfPackage.RoundBox) {
 				listAllErrors.Add(Error.Number);
@@ -107,7 +107,7 @@ public class PackageInformation : MonoBehaviour {
 				if (listAllErrors.Count() == 0)
 					break;
 
-				int randomIndexError = Random.Range(0, listAllErrors.Count() - 1);
+				int randomIndexError = Random.Range(0, listAllErrors.Count());
 				ErrorForPackage.Add(listAllErrors[randomIndexError]);
 				listAllErrors.RemoveAt(randomIndexError);
 			}

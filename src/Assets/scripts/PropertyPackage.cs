@@ -58,7 +58,7 @@ public class PropertyPackage : MonoBehaviour
 
             if (Error && DifficultySettings.ChanceErrorDateClear())
             {
-                if (UnityEngine.Random.Range(0, 1) == 1)
+                if (UnityEngine.Random.Range(0, 2) == 1)
                 {
                     Text = LanguageScript.GetTextByLanguage("DeliveryDate") + ": ";
                 }
@@ -71,7 +71,7 @@ public class PropertyPackage : MonoBehaviour
         {
             int randDay = 0;
             bool activ = false;
-            if (UnityEngine.Random.Range(0, 1) == 1)
+            if (UnityEngine.Random.Range(0, 2) == 1)
             {
                 randDay = UnityEngine.Random.Range(1, 30);
                 Data = Data.AddDays(randDay);
@@ -103,14 +103,14 @@ public class PropertyPackage : MonoBehaviour
 
             int randDay = 0;
             bool activ = false;
-            if (UnityEngine.Random.Range(0, 1) == 1)
+            if (UnityEngine.Random.Range(0, 2) == 1)
             {
                 randDay = UnityEngine.Random.Range(1, 30);
                 Data = Data.AddDays(-randDay);
                 activ = true;
             }
 
-            if (UnityEngine.Random.Range(0, 3) == 3)
+            if (UnityEngine.Random.Range(0, 3) == 1)
             {
                 randDay = UnityEngine.Random.Range(1, 12);
                 Data = Data.AddMonths(-randDay);
@@ -194,7 +194,7 @@ public class PropertyPackage : MonoBehaviour
             if (listCountry.Count() == 0)
             {
                 ErrorByNonText = true;
-                if (UnityEngine.Random.Range(0, 1) == 1)
+                if (UnityEngine.Random.Range(0, 2) == 1)
                 {
                     Text = LanguageScript.GetTextByLanguage("Country") + ": ";
                 }
@@ -203,12 +203,12 @@ public class PropertyPackage : MonoBehaviour
                 return;
             }
 
-            Country = listCountry[UnityEngine.Random.Range(0, listCountry.Count() - 1)];
+            Country = listCountry[UnityEngine.Random.Range(0, listCountry.Count())];
 
             if(Error && DifficultySettings.ChanceErrorCountryClear())
             {
                 ErrorByNonText = true;
-                if (UnityEngine.Random.Range(0, 1) == 1)
+                if (UnityEngine.Random.Range(0, 2) == 1)
                 {
                     Text = LanguageScript.GetTextByLanguage("Country") + ": ";
                 }
@@ -345,7 +345,7 @@ public class PropertyPackage : MonoBehaviour
 
             if (deliveryImages.Count() > 0)
             {
-                var indexRandomImage = UnityEngine.Random.Range(0, deliveryImages.Count() - 1);
+                var indexRandomImage = UnityEngine.Random.Range(0, deliveryImages.Count());
                 return deliveryImages.ElementAtOrDefault(indexRandomImage).texture;
             }
             else throw new NotImplementedException("Не найдена картинка для типа доcтавки " + typeDelivery.ToString());
@@ -387,7 +387,7 @@ public class PropertyPackage : MonoBehaviour
                         }
                 }
 
-                var indexTypeRand = UnityEngine.Random.Range(0, data.OnlyTypeDelivery.Count() - 1);
+                var indexTypeRand = UnityEngine.Random.Range(0, data.OnlyTypeDelivery.Count());
                 TypeDelivery = data.OnlyTypeDelivery.ElementAtOrDefault(indexTypeRand);
             }
             else
@@ -429,7 +429,7 @@ public class PropertyPackage : MonoBehaviour
                 return;
             }
 
-            TypeDelivery = exceptTypes[UnityEngine.Random.Range(0, exceptTypes.Count() - 1)];
+            TypeDelivery = exceptTypes[UnityEngine.Random.Range(0, exceptTypes.Count())];
         }
     }
 
@@ -527,11 +527,11 @@ public class PropertyPackage : MonoBehaviour
 
             if (chance < 10)
             {
-                if (UnityEngine.Random.Range(0, 1) == 1)
+                if (UnityEngine.Random.Range(0, 2) == 1)
                 {
                     float roundNumber = 0;
 
-                    chance = UnityEngine.Random.Range(0, 3);
+                    chance = UnityEngine.Random.Range(1, 4);
                     if (chance == 1) roundNumber = 0.5f;
                     if (chance == 2) roundNumber = 1f;
                     if (chance == 3) roundNumber = 1.5f;
@@ -543,12 +543,12 @@ public class PropertyPackage : MonoBehaviour
                 {
                     float roundNumber = 0;
 
-                    chance = UnityEngine.Random.Range(0, 3);
+                    chance = UnityEngine.Random.Range(0, 4);
                     if (chance == 1) roundNumber = 0.5f;
                     if (chance == 2) roundNumber = 1f;
                     if (chance == 3) roundNumber = 1.5f;
 
-                    float round = RoundWeight - (float)Math.Round(RoundWeight / UnityEngine.Random.Range(1, 2), 0) - roundNumber;
+                    float round = RoundWeight - (float)Math.Round(RoundWeight / UnityEngine.Random.Range(1, 3), 0) - roundNumber;
                     if (round <= 0) round = 0.5f;
                     if (round == RoundWeight) round = RoundWeight + 0.5f;
 
@@ -557,11 +557,11 @@ public class PropertyPackage : MonoBehaviour
             }
             else if(chance <= 20)
             {
-                if (UnityEngine.Random.Range(0, 1) == 1)
+                if (UnityEngine.Random.Range(0, 2) == 1)
                 {
                     float roundNumber = 0;
 
-                    chance = UnityEngine.Random.Range(0, 1);
+                    chance = UnityEngine.Random.Range(0, 2);
                     if (chance == 0) roundNumber = 0.5f;
                     else roundNumber = 1f;
 
@@ -571,7 +571,7 @@ public class PropertyPackage : MonoBehaviour
                 {
                     float roundNumber = 0;
 
-                    chance = UnityEngine.Random.Range(0, 1);
+                    chance = UnityEngine.Random.Range(0, 2);
                     if (chance == 1) roundNumber = 0.5f;
                     else roundNumber = 1f;
 
@@ -737,7 +737,7 @@ public class PropertyPackage : MonoBehaviour
 
             for (int i = 0; i <= countToCreate; i++)
             {
-                randBarcodeNymber = UnityEngine.Random.Range(0, allBarcodeChar.Length - 1);
+                randBarcodeNymber = UnityEngine.Random.Range(0, allBarcodeChar.Length);
                 Barcode += allBarcodeChar[randBarcodeNymber];
             }
 
@@ -798,7 +798,7 @@ public class PropertyPackage : MonoBehaviour
                 }
             }
 
-            Product = allProduct.ToArray()[UnityEngine.Random.Range(0, allProduct.Count - 1)];
+            Product = allProduct.ToArray()[UnityEngine.Random.Range(0, allProduct.Count)];
         }
 
         private void GetErrorProduct(CountrySettings.CountryData data)
@@ -819,7 +819,7 @@ public class PropertyPackage : MonoBehaviour
                 return;
             }
 
-            Product = exceptProducts.ToArray()[UnityEngine.Random.Range(0, exceptProducts.Count - 1)];
+            Product = exceptProducts.ToArray()[UnityEngine.Random.Range(0, exceptProducts.Count)];
         }
     }
 
@@ -950,7 +950,7 @@ public class PropertyPackage : MonoBehaviour
             IEnumerable<PhoneTexts> phoneTexts = LevelSettings.PhoneTexts.Where(cust => cust.Product == null || cust.Product == product.Product);
             if(phoneTexts.Count() > 0)
             {
-                var indexRand = UnityEngine.Random.Range(0, phoneTexts.Count() - 1);
+                var indexRand = UnityEngine.Random.Range(0, phoneTexts.Count());
                 var randText = phoneTexts.ElementAtOrDefault(indexRand);
 
                 Pitch = randText.Pitch;
@@ -1019,12 +1019,12 @@ public class PropertyPackage : MonoBehaviour
                 return;
             }
 
-            Address = allAddress[UnityEngine.Random.Range(0, allAddress.Count() - 1)];
+            Address = allAddress[UnityEngine.Random.Range(0, allAddress.Count())];
         }
 
         private void GetAddress(CountrySettings.CountryData data)
         {
-            Address = data.Addresses[UnityEngine.Random.Range(0, data.Addresses.Count() - 1)];
+            Address = data.Addresses[UnityEngine.Random.Range(0, data.Addresses.Count())];
         }
     }
 
@@ -1093,7 +1093,7 @@ public class PropertyPackage : MonoBehaviour
                     result = packageNumber.Substring(0, packageNumber.Length / 2);
                     int number = UnityEngine.Random.Range(1000000, 999999999);
 
-                    if(UnityEngine.Random.Range(0,1) == 0)
+                    if(UnityEngine.Random.Range(0,2) == 0)
                     {
                         Number = result + Convert.ToString(number, 16).Substring(0, packageNumber.Length / 2);
                     }
@@ -1121,13 +1121,13 @@ public class PropertyPackage : MonoBehaviour
                 }
                 else if(randNumber < 50)
                 {
-                    int numbAlph = UnityEngine.Random.Range(0, packageNumber.Length - 1);
+                    int numbAlph = UnityEngine.Random.Range(0, packageNumber.Length);
                     string punc = packageNumber.ToCharArray()[numbAlph].ToString();
                     string[] alph = new string[] { "Q", "W", "E", "R", "T", "Y", "U", "I", "O", "P",
                                                     "A", "S", "D", "F", "G", "H", "J", "K", "L",
                                                     "Z", "X", "C", "V", "B", "N", "M",
                                                     "1","2","3","4","5","6","7","8","9","0"};
-                    string change = alph[UnityEngine.Random.Range(0, alph.Length - 1)];
+                    string change = alph[UnityEngine.Random.Range(0, alph.Length)];
                     result = result.Replace(punc, change);
                 }
                 else if(randNumber < 60)
@@ -1140,7 +1140,7 @@ public class PropertyPackage : MonoBehaviour
 
             private string GetRandomUnsimillar(string result, string packageNumber)
             {
-                int numbAlph = UnityEngine.Random.Range(0, packageNumber.Length - 1);
+                int numbAlph = UnityEngine.Random.Range(0, packageNumber.Length);
                 string punc = packageNumber.ToCharArray()[numbAlph].ToString();
 
                 string[] alph = new string[] { "Q", "W", "E", "R", "T", "Y", "U", "I", "O", "P",
@@ -1148,14 +1148,14 @@ public class PropertyPackage : MonoBehaviour
                                                     "Z", "X", "C", "V", "B", "N", "M",
                                                     "1","2","3","4","5","6","7","8","9","0"};
 
-                string change = alph[UnityEngine.Random.Range(0, alph.Length - 1)];
+                string change = alph[UnityEngine.Random.Range(0, alph.Length)];
                 result = result.Replace(punc, change);
                 return result;
             }
 
             private string GetRandomSimillar(string result, string packageNumber)
             {
-                int numbAlph = UnityEngine.Random.Range(0, packageNumber.Length - 1);
+                int numbAlph = UnityEngine.Random.Range(0, packageNumber.Length);
                 string punc = packageNumber.ToCharArray()[numbAlph].ToString();
 
                 string[] alph = new string[] { "Q", "W", "E", "R", "T", "Y", "U", "I", "O", "P",
@@ -1176,7 +1176,7 @@ public class PropertyPackage : MonoBehaviour
                     i++;
                 }
 
-                if (UnityEngine.Random.Range(0, 1) == 0) result = result.Replace(punc, alph1[i]);
+                if (UnityEngine.Random.Range(0, 2) == 0) result = result.Replace(punc, alph1[i]);
                 else result = result.Replace(punc, alph2[i]);
 
                 return result;
@@ -1211,7 +1211,7 @@ public class PropertyPackage : MonoBehaviour
                     if (country != (int)packageCountry.Country) errorCountry.Add((CountryEnum)country);
                 }
 
-                CountryEnum result = errorCountry[UnityEngine.Random.Range(0, errorCountry.Count() - 1)];
+                CountryEnum result = errorCountry[UnityEngine.Random.Range(0, errorCountry.Count())];
                 return result;
             }
         }
@@ -1245,7 +1245,7 @@ public class PropertyPackage : MonoBehaviour
                             types.Add(type.texture);
                     }
 
-                    TypeDelivery = types[UnityEngine.Random.Range(0, types.Count() - 1)];
+                    TypeDelivery = types[UnityEngine.Random.Range(0, types.Count())];
                 }
                 else TypeDelivery = PackageTypeDelivery.texture;
             }
@@ -1277,13 +1277,13 @@ public class PropertyPackage : MonoBehaviour
             {
                 DateTime date = packageDateDelivery;
 
-                if (UnityEngine.Random.Range(0, 1) == 0)
+                if (UnityEngine.Random.Range(0, 2) == 0)
                 {
-                    if (UnityEngine.Random.Range(0, 1) == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         date = date.AddDays(UnityEngine.Random.Range(1, 31));
                     }
-                    else if (UnityEngine.Random.Range(0, 1) == 0)
+                    else if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         date = date.AddMonths(UnityEngine.Random.Range(1, 12));
                     }
@@ -1295,11 +1295,11 @@ public class PropertyPackage : MonoBehaviour
                 }
                 else
                 {
-                    if (UnityEngine.Random.Range(0, 1) == 0)
+                    if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         date = date.AddDays(UnityEngine.Random.Range(-1, -31));
                     }
-                    else if (UnityEngine.Random.Range(0, 1) == 0)
+                    else if (UnityEngine.Random.Range(0, 2) == 0)
                     {
                         date = date.AddMonths(UnityEngine.Random.Range(-1, -12));
                     }

@@ -58,7 +58,7 @@ public class PackageGroup : MonoBehaviour
         int[] tempArray = new int[countPackage];
         for (int i = 0; i < countPackage; i++)
         {
-            tempArray[i] = Random.Range(1, GameSettings.CountSpawnedPackage);
+            tempArray[i] = Random.Range(1, GameSettings.CountSpawnedPackage + 1);
         }
         return tempArray;
     }
@@ -66,7 +66,7 @@ public class PackageGroup : MonoBehaviour
     public static int CurentPackage = 0;
     internal static int GetFreeNumberFromGroup(Group group)
     {
-        int tempIndex = Random.Range(0, group.freeNumbers.Count() - 1);
+        int tempIndex = Random.Range(0, group.freeNumbers.Count());
         int temp = group.freeNumbers[tempIndex];
         group.freeNumbers.RemoveAt(tempIndex);
 
