@@ -184,7 +184,7 @@ public class LanguageScript : MonoBehaviour {
         {
             return true;
         }
-        if (Int32.TryParse(var, out Int32 fromBase))
+        if (Int32.TryParse(var, out _))
         {
             return true;
         }
