@@ -97,7 +97,7 @@ public class DayTests : GameTest
         }
     }
 
-    // ---- 7 Parcels and labels ----
+    // ---- Parcels and labels ----
 
     [Fact]
     public void SpawnerFillsItsPointsWithLabelledParcelsAndAgainWhenTheyAreGone()
@@ -161,7 +161,7 @@ public class DayTests : GameTest
         }
     }
 
-    // ---- 8 Sorting verdict ----
+    // ---- Sorting verdict ----
 
     [Fact]
     public void CleanParcelPickedUpAndThrownIntoTheAcceptTubeIsAccepted()
@@ -308,7 +308,7 @@ public class DayTests : GameTest
         Assert.Equal("-50$", end.CashMinusNonChecked.text);
     }
 
-    // ---- 18 Clock and end of day ----
+    // ---- Clock and end of day ----
 
     [Fact]
     public void ClockStartsWithTheFirstParcelPickedUpAndItsEndStopsTheDay()
@@ -441,7 +441,7 @@ public class DayTests : GameTest
         Assert.False(Achieved("money_650"));
     }
 
-    // ---- 20 Training ----
+    // ---- Training ----
 
     [Fact]
     public void TrainingShowsOneHintAtATimeAndMovesOnAfterTheAskedAction()
@@ -473,7 +473,7 @@ public class DayTests : GameTest
         Assert.Equal(new[] { false, false, false }, shown());
     }
 
-    // ---- 21 Achievements ----
+    // ---- Achievements ----
 
     [Fact]
     public void AchievementsForProcessedAndWrongParcelsAndTenWithinAMinute()
@@ -507,7 +507,7 @@ public class DayTests : GameTest
         Assert.False(Achieved("throw_medium"));
     }
 
-    // ---- 22 Instruments by day, music ----
+    // ---- Instruments by day, music ----
 
     [Fact]
     public void InstrumentsArePresentFromTheirDayAndTheMonitorReplacesThePrinterOnceBought()

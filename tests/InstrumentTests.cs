@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// Jobs 9 to 17: the instruments and controls of the station, used in scene 1 as the player
+/// The instruments and controls of the station, used in scene 1 as the player
 /// uses them. Nothing moves under physics in the stand-in: the test places what the player
 /// carries and delivers the triggers and collisions that the physics would.
 /// </summary>
@@ -76,7 +76,7 @@ public class InstrumentTests : GameTest
 
     Monitor[] Printed => GameObject.Find("Sheets").GetComponentsInChildren<Monitor>();
 
-    // ---- 9: the rule book ----
+    // ---- the rule book ----
 
     [Fact]
     public void RuleBookOfTheLastDayHoldsEveryRuleAndItsPagesTurn()
@@ -144,7 +144,7 @@ public class InstrumentTests : GameTest
         Assert.DoesNotContain(Errors, e => e.StartsWith("ArgumentOutOfRange"));
     }
 
-    // ---- 10: the scanner, the monitor and the printer ----
+    // ---- the scanner, the monitor and the printer ----
 
     [Fact]
     public void ScannerAimedAtABarcodePrintsTheParcelsDocuments()
@@ -196,7 +196,7 @@ public class InstrumentTests : GameTest
         Assert.Single(Printed);
     }
 
-    // ---- 11: the dosimeter ----
+    // ---- the dosimeter ----
 
     [Fact]
     public void DosimeterRisesToTheParcelsRadioactivityAndSettlesAtZeroWhenSwitchedOff()
@@ -238,7 +238,7 @@ public class InstrumentTests : GameTest
         Assert.Equal(0, day.Dosimeter.valueTransform.localEulerAngles.z, 3);
     }
 
-    // ---- 12: the scales ----
+    // ---- the scales ----
 
     void Touch(Component a, Component b, string message = "OnCollisionEnter")
     {
@@ -274,7 +274,7 @@ public class InstrumentTests : GameTest
         Assert.Equal(System.Math.Round(below.Data.Weight.Weight + above.Data.Weight.Weight, 2).ToString(), day.Scale.text.text);
     }
 
-    // ---- 13: the X-ray machine ----
+    // ---- the X-ray machine ----
 
     [Fact]
     public void XRayToggleClosesTheDoorsAndXRaysTheParcelsInside()
@@ -318,7 +318,7 @@ public class InstrumentTests : GameTest
         Assert.Same(own, leaves.GetComponent<Renderer>().material);
     }
 
-    // ---- 14: the phone ----
+    // ---- the phone ----
 
     void Dial(string keys)
     {
@@ -373,7 +373,7 @@ public class InstrumentTests : GameTest
         Assert.Equal(string.Empty, day.Phone.text.text);
     }
 
-    // ---- 15: weight stickers ----
+    // ---- weight stickers ----
 
     /// <summary>The stickers at the machine's outlet fall onto its tray below.</summary>
     Sticker[] FallFromTheOutlet()
@@ -443,7 +443,7 @@ public class InstrumentTests : GameTest
         Assert.Equal(before + 1, parcel.Data.Weight.Stickers.Count);
     }
 
-    // ---- 16: conveyors, buttons, doors ----
+    // ---- conveyors, buttons, doors ----
 
     [Fact]
     public void ConveyorButtonsStartStopAndReverseTheBeltThatCarriesItsLoad()
@@ -494,7 +494,7 @@ public class InstrumentTests : GameTest
         Assert.Equal(Vector3.zero, load.velocity);
     }
 
-    // ---- 17: the player's controls ----
+    // ---- the player's controls ----
 
     [Fact]
     public void PlayerWalksLooksAndPicksUpTurnsAndThrowsAParcel()

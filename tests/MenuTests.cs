@@ -19,7 +19,7 @@ public class MenuTests : GameTest
         Scenes.Start(DataPath);
     }
 
-    // ---- job 1: player profiles ----
+    // ---- player profiles ----
 
     [Fact]
     public void PlayersOfSlotsOneAndThreeAreListedSwitchedAndKeptAfterANewStart()
@@ -57,7 +57,7 @@ public class MenuTests : GameTest
         Assert.Equal(Enumerable.Repeat("New player", 4), SlotNames());
     }
 
-    // ---- job 2: menus and pause ----
+    // ---- menus and pause ----
 
     void AssertOnlyWindow(GameObject shown)
     {
@@ -122,7 +122,7 @@ public class MenuTests : GameTest
         AssertOnlyWindow(Menu.MainWindow);
     }
 
-    // ---- job 3: day list and replay ----
+    // ---- day list and replay ----
 
     /// <summary>Day 1 played to its end and saved by the end window's Next day; day 2 saved as its end window
     /// would (a day 2 in credit needs a whole day of sorting); then back to the menu. Returns day 1's cash.</summary>
@@ -222,7 +222,7 @@ public class MenuTests : GameTest
         Assert.Equal(30, LevelSettings.CurrentLvl);
     }
 
-    // ---- job 4: sandbox ----
+    // ---- sandbox ----
 
     [Fact]
     public void SandboxDifficultyStaysWithinOneToFiveAndStartsASandboxDayWithoutClock()
@@ -263,7 +263,7 @@ public class MenuTests : GameTest
         Assert.Equal(2, LevelSettings.CountAcceptPackage + LevelSettings.CountErrorPackage + LevelSettings.Queue.Count);
     }
 
-    // ---- job 5: level chooser ----
+    // ---- level chooser ----
 
     [Fact]
     public void LevelChooserStaysWithinItsLevelsAndLoadsTheChosenOne()
@@ -289,7 +289,7 @@ public class MenuTests : GameTest
         Assert.Equal(new DateTime(1985, 9, 3), LevelSettings.CurrentDate);
     }
 
-    // ---- job 19: options and language ----
+    // ---- options and language ----
 
     [Fact]
     public void OptionsShowRebindSaveApplyAndKeepThePlayersSettings()
