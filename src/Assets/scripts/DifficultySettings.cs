@@ -8,7 +8,7 @@ public class DifficultySettings : MonoBehaviour
     /// <summary>
     /// проверяет используется ли данные в текущем уровне
     /// </summary>
-    internal static bool ItUseInThatLvl(string v, bool lastLvl = false)
+    internal static bool ItUseInThatLvl(string typeUsing, bool lastLvl = false)
     {
         bool result = false;
         int lvl = LevelSettings.CurrentLvl;
@@ -16,7 +16,7 @@ public class DifficultySettings : MonoBehaviour
         {
             lvl--;
         }
-        if (v == "Weight")
+        if (typeUsing == "Weight")
         {
             if (lvl > 1000)
             {
@@ -34,7 +34,7 @@ public class DifficultySettings : MonoBehaviour
                 result = true;
             }
         }
-        else if (v == "PlusDayToDelivery")
+        else if (typeUsing == "PlusDayToDelivery")
         {
             if (lvl > 1000)
             {
@@ -52,7 +52,7 @@ public class DifficultySettings : MonoBehaviour
                 result = true;
             }
         }
-        else if (v == "Address")
+        else if (typeUsing == "Address")
         {
             if (lvl > 1000)
             {
@@ -70,7 +70,7 @@ public class DifficultySettings : MonoBehaviour
                 result = true;
             }
         }
-        else if (v == "Documents")
+        else if (typeUsing == "Documents")
         {
             if (lvl > 1000)
             {
@@ -88,7 +88,7 @@ public class DifficultySettings : MonoBehaviour
                 result = true;
             }
         }
-        else if (v == "Products")
+        else if (typeUsing == "Products")
         {
             if (lvl > 1000)
             {
@@ -106,7 +106,7 @@ public class DifficultySettings : MonoBehaviour
                 result = true;
             }
         }
-        else if (v == "Radioactivity")
+        else if (typeUsing == "Radioactivity")
         {
             if (lvl > 1000)
             {
@@ -124,7 +124,7 @@ public class DifficultySettings : MonoBehaviour
                 result = true;
             }
         }
-        else if (v == "GroupPart")
+        else if (typeUsing == "GroupPart")
         {
             if (lvl > 1000)
             {
@@ -142,7 +142,7 @@ public class DifficultySettings : MonoBehaviour
                 result = true;
             }
         }
-        else if (v == "WeightStickers")
+        else if (typeUsing == "WeightStickers")
         {
             if (lvl > 1000)
             {
@@ -160,7 +160,7 @@ public class DifficultySettings : MonoBehaviour
                 result = true;
             }
         }
-        else if (v == "Phone")
+        else if (typeUsing == "Phone")
         {
             if (lvl > 1000)
             {
@@ -178,7 +178,7 @@ public class DifficultySettings : MonoBehaviour
                 result = true;
             }
         }
-        else if (v == "TypeDelivery")
+        else if (typeUsing == "TypeDelivery")
         {
             if (lvl > 1000)
             {
@@ -196,7 +196,7 @@ public class DifficultySettings : MonoBehaviour
                 result = true;
             }
         }
-        else if (v == "OnlyTypePackage")
+        else if (typeUsing == "OnlyTypePackage")
         {
             if (lvl > 1000)
             {
@@ -216,18 +216,18 @@ public class DifficultySettings : MonoBehaviour
         }
         else
         {
-            throw new NotImplementedException("Не указана проверка на использование в лвл параметра " + v);
+            throw new NotImplementedException("Не указана проверка на использование в лвл параметра " + typeUsing);
         }
 
         return result;
     }
 
-    private static bool UsingAtSandBox(OtherSettings.TypeUsing onlyTypePackage)
+    private static bool UsingAtSandBox(OtherSettings.TypeUsing typeUsing)
     {
         bool result = false;
         foreach (var item in LevelSettings.UsingAtSandBox)
         {
-            if (item == onlyTypePackage)
+            if (item == typeUsing)
             {
                 result = true;
             }
