@@ -5,8 +5,7 @@ public class CountrySettings : MonoBehaviour
 {
     internal static List<CountryData> SetData()
     {
-        List<CountryData> result = DifficultySettings.GetCountryData();
-        return result;
+        return DifficultySettings.GetCountryData();
     }
     static void AddCountry(List<CountryData> result, PropertyPackage.CountryEnum country, int plusDayToDelivery, PropertyPackage.TypeDeliveryEnum[] typesOfDelivery, PackageInformation.TypeOfPackage[] typesOfPackage)
     {
