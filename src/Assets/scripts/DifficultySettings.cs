@@ -704,8 +704,7 @@ public class DifficultySettings : MonoBehaviour
 
     internal static int GetPriceForUncheckedPackage()
     {
-        int result = 50;
-        return result;
+        return 50;
     }
 
     internal static int GetStartMoney()
