@@ -192,9 +192,9 @@ public class Book : MonoBehaviour
             lastPage = FillPage(0f, lastPage, string.Empty, TextVariations.Image2,
                 new string[] { "ImageBook_DosimeterActivate", "ImageBook_DosimeterDeactivate" });
             lastPage = FillPage(30f, lastPage, "The following countries are exposed to radiation:", TextVariations.HorizontalText);
-            foreach (PropertyPackage.CountryEnum addressesCountry in bookInformation.CanRadiactivityDataCountry)
+            foreach (PropertyPackage.CountryEnum radioactiveCountry in bookInformation.CanRadiactivityDataCountry)
             {
-                lastPage = FillPage(0f, lastPage, addressesCountry.ToString(), TextVariations.MiniMiniCaptionRed);
+                lastPage = FillPage(0f, lastPage, radioactiveCountry.ToString(), TextVariations.MiniMiniCaptionRed);
             }
 
         }
@@ -208,17 +208,17 @@ public class Book : MonoBehaviour
             }
             lastPage = FillPage(200f, lastPage, "Available package:", TextVariations.MiniCaption);
             lastPage = FillPage(0f, lastPage, "Some countries can only accept packages of a certain type.", TextVariations.HorizontalText);
-            foreach (OnlyPackage exceptProducts in bookInformation.OnlyPackageDataCountry)
+            foreach (OnlyPackage onlyPackage in bookInformation.OnlyPackageDataCountry)
             {
-                string[,] arrayProducts = new string[1, exceptProducts.TypeOfPackage.Count + 1];
+                string[,] arrayPackages = new string[1, onlyPackage.TypeOfPackage.Count + 1];
                 int countLine = 1;
-                arrayProducts[0, 0] = exceptProducts.Country.ToString();
-                foreach (PackageInformation.TypeOfPackage product in exceptProducts.TypeOfPackage)
+                arrayPackages[0, 0] = onlyPackage.Country.ToString();
+                foreach (PackageInformation.TypeOfPackage typeOfPackage in onlyPackage.TypeOfPackage)
                 {
-                    arrayProducts[0, countLine] = product.ToString();
+                    arrayPackages[0, countLine] = typeOfPackage.ToString();
                     countLine++;
                 }
-                lastPage = FillPage(0f, lastPage, string.Empty, TextVariations.GridGreen, null, false, false, null, arrayProducts, 1, exceptProducts.TypeOfPackage.Count + 1);
+                lastPage = FillPage(0f, lastPage, string.Empty, TextVariations.GridGreen, null, false, false, null, arrayPackages, 1, onlyPackage.TypeOfPackage.Count + 1);
             }
 
         }
@@ -233,17 +233,17 @@ public class Book : MonoBehaviour
 
             lastPage = FillPage(80f, lastPage, "Available type delivery:", TextVariations.MiniCaption);
             lastPage = FillPage(0f, lastPage, "Only certain types of deliveries can be available in countries.", TextVariations.HorizontalText);
-            foreach (OnlyTypeDelivery exceptProducts in bookInformation.OnlyTypeDeliveryDataCountry)
+            foreach (OnlyTypeDelivery onlyTypeDelivery in bookInformation.OnlyTypeDeliveryDataCountry)
             {
-                string[,] arrayProducts = new string[1, exceptProducts.TypeDelivery.Count + 1];
+                string[,] arrayTypesDelivery = new string[1, onlyTypeDelivery.TypeDelivery.Count + 1];
                 int countLine = 1;
-                arrayProducts[0, 0] = exceptProducts.Country.ToString();
-                foreach (PropertyPackage.TypeDeliveryEnum typeDeliveryEnum in exceptProducts.TypeDelivery)
+                arrayTypesDelivery[0, 0] = onlyTypeDelivery.Country.ToString();
+                foreach (PropertyPackage.TypeDeliveryEnum typeDeliveryEnum in onlyTypeDelivery.TypeDelivery)
                 {
-                    arrayProducts[0, countLine] = typeDeliveryEnum.ToString();
+                    arrayTypesDelivery[0, countLine] = typeDeliveryEnum.ToString();
                     countLine++;
                 }
-                lastPage = FillPage(0f, lastPage, string.Empty, TextVariations.GridGreen, null, false, false, null, arrayProducts, 1, exceptProducts.TypeDelivery.Count + 1);
+                lastPage = FillPage(0f, lastPage, string.Empty, TextVariations.GridGreen, null, false, false, null, arrayTypesDelivery, 1, onlyTypeDelivery.TypeDelivery.Count + 1);
             }            
         }
 
@@ -259,10 +259,10 @@ public class Book : MonoBehaviour
             lastPage = FillPage(0f, lastPage, "If the current date and the number of days in the amount less than the delivery date, the sending is erroneous.", TextVariations.HorizontalText);
             lastPage = FillPage(80f, lastPage, "Additional days that are needed for delivery to a certain country.", TextVariations.HorizontalText);
 
-            foreach (PlusDate exceptProducts in bookInformation.PlusDateDataCountry)
+            foreach (PlusDate plusDate in bookInformation.PlusDateDataCountry)
             {
                 lastPage = FillPage(20f, lastPage, "Country %0% needs %1% additional days. ", TextVariations.MiniMiniCaptionRed,
-                    null, false, false, new string[] { exceptProducts.Country.ToString(), exceptProducts.Plus.ToString() } );
+                    null, false, false, new string[] { plusDate.Country.ToString(), plusDate.Plus.ToString() } );
             }
         }
     }
