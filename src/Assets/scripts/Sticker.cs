@@ -30,25 +30,25 @@ public class Sticker : MonoBehaviour {
 	}
 
 	Transform getTarget() {
-		Transform t = null;
-		bool Is = true;
+		Transform target = null;
+		bool sameTarget = true;
 		foreach (DotSticker DotSitcker in DotsCollider) {
 			if (DotSitcker.target == null) {
-				Is = false;
+				sameTarget = false;
 				break;
 			}
 
-			if (t == null) {
-				t = DotSitcker.target;
+			if (target == null) {
+				target = DotSitcker.target;
 			}
 
-			if (t != DotSitcker.target) {
-				Is = false;
+			if (target != DotSitcker.target) {
+				sameTarget = false;
 				break;
 			}
 		}
-		if (Is) {
-			return t;
+		if (sameTarget) {
+			return target;
 		}
 
 		return null;
@@ -58,16 +58,16 @@ public class Sticker : MonoBehaviour {
 		ItsWaitingForTarget = true;
 		yield return new WaitForSeconds (0.05f);
 		if (getTarget ()) {
-			CreateNFillText ts = target.GetComponent<CreateNFillText> ();
-			if (ts == null) {
-				ts = target.GetComponentInParent<CreateNFillText> ();
+			CreateNFillText createNFillText = target.GetComponent<CreateNFillText> ();
+			if (createNFillText == null) {
+				createNFillText = target.GetComponentInParent<CreateNFillText> ();
 			}
-			if (ts == null) {
-				ts = target.GetComponentInChildren<CreateNFillText> ();
+			if (createNFillText == null) {
+				createNFillText = target.GetComponentInChildren<CreateNFillText> ();
 			}
 			
 			try {
-				ts.AddStick (this);
+				createNFillText.AddStick (this);
 				InStick = true;
 				transform.SetParent (target);
 				Destroy (transform.GetComponent<Rigidbody> ());
