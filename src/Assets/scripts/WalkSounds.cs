@@ -14,8 +14,8 @@ public class WalkSounds : MonoBehaviour {
 	}
 
 	void PlayIt() {
-		int w = Random.Range(0, clips.Length);
-		sourse.clip = clips[w];
+		int clipIndex = Random.Range(0, clips.Length);
+		sourse.clip = clips[clipIndex];
 		sourse.Play();
 	}
 
