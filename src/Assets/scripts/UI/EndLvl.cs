@@ -66,14 +66,14 @@ public class EndLvl : MonoBehaviour
         MainToogle.SetMainToogle();
         var gameHelper = GameObject.Find("GameHelper").GetComponent<GameHelper>();
         List<ToogleEnd> myToogle = new List<ToogleEnd>();
-        foreach (var v in gameHelper.AvailableUpdates)
+        foreach (var update in gameHelper.AvailableUpdates)
         {
             if (oldLevelData != null)
             {
                 bool itUsedInPast = false;
                 foreach (var old in oldLevelData.updates)
                 {
-                    if (v.UpdateType == old)
+                    if (update.UpdateType == old)
                     {
                         itUsedInPast = true;
                     }
@@ -83,9 +83,9 @@ public class EndLvl : MonoBehaviour
                     continue;
                 }
             }
-            if (CanUseInThatLevel(v.UpdateType))
+            if (CanUseInThatLevel(update.UpdateType))
             {
-                myToogle.Add(v);
+                myToogle.Add(update);
             }
         }
         for (int i = 1; i <= 2; i++)
@@ -94,10 +94,10 @@ public class EndLvl : MonoBehaviour
             {
                 break;
             }
-            var c = UnityEngine.Random.Range(0, myToogle.Count);
-            var obj = PoolObject.GetFreeGameObject(myToogle[c].gameObject);
+            var index = UnityEngine.Random.Range(0, myToogle.Count);
+            var obj = PoolObject.GetFreeGameObject(myToogle[index].gameObject);
             obj.transform.SetParent(AvailableToogleList);
-            myToogle.RemoveAt(c);
+            myToogle.RemoveAt(index);
         }
         if(NotificationUnchecked != null)
         {
@@ -170,12 +170,12 @@ public class EndLvl : MonoBehaviour
             MinusUC.SetActive(false);
         }
 
-        int p = LevelSettings.CountAcceptPackage * DifficultySettings.GetPriceForAcceptPackage();
-        p = p - LevelSettings.CountErrorPackage * DifficultySettings.GetPriceForErrorPackage();
-        p = p - UncheckedInt * DifficultySettings.GetPriceForUncheckedPackage();
+        int earnings = LevelSettings.CountAcceptPackage * DifficultySettings.GetPriceForAcceptPackage();
+        earnings = earnings - LevelSettings.CountErrorPackage * DifficultySettings.GetPriceForErrorPackage();
+        earnings = earnings - UncheckedInt * DifficultySettings.GetPriceForUncheckedPackage();
 
-        Achiement.CheckForMoneyEndLvl(p);
-        CashCurrentInt = CashInt - MainToogle.ReCount(CashInt + p) + p;
+        Achiement.CheckForMoneyEndLvl(earnings);
+        CashCurrentInt = CashInt - MainToogle.ReCount(CashInt + earnings) + earnings;
         if (CashCurrentInt < 0)
         {
             NextLevelAvailable = false;
@@ -184,9 +184,9 @@ public class EndLvl : MonoBehaviour
         {
             NextLevelAvailable = true;
         }
-        foreach (var anc in LevelSettings.EndLvlAnswers)
+        foreach (var answer in LevelSettings.EndLvlAnswers)
         {
-            CashCurrentInt = CashCurrentInt - anc.Price;
+            CashCurrentInt = CashCurrentInt - answer.Price;
         }
         CashCount.text = CashCurrentInt.ToString() + "$";
         
@@ -242,9 +242,9 @@ public class EndLvl : MonoBehaviour
     private int GetUncheckedParcel()
     {
         int count = 0;
-        foreach (CreateNFillText cre in LevelSettings.AllPackagesInWork)
+        foreach (CreateNFillText package in LevelSettings.AllPackagesInWork)
         {
-            if (cre != null)
+            if (package != null)
             {
                 count++;
             }
