@@ -29,8 +29,7 @@ public class Levels : MonoBehaviour
 
     public void UpLevel()
     {
-        int curLvl = arrayLevels.Length;
-        if (LevelSettings.CurrentLvl + 1 < curLvl){
+        if (LevelSettings.CurrentLvl + 1 < arrayLevels.Length){
             LevelSettings.CurrentLvl++;
             UpdateLevel();
         }
