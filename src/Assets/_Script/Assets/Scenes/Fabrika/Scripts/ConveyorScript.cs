@@ -61,10 +61,10 @@ public class ConveyorScript : MonoBehaviour {
             return;
         }
 
-        float reversed = 0;
+        float directionSign = 0;
         if (reverse)
         {
-            reversed = -1;
+            directionSign = -1;
             if (InAnotherSide)
             {
                 conveyorDirectionVector = (transform.rotation * Vector3.left);
@@ -76,7 +76,7 @@ public class ConveyorScript : MonoBehaviour {
         }
         else
         {
-            reversed = 1;
+            directionSign = 1;
             if (InAnotherSide)
             {
                 conveyorDirectionVector = (transform.rotation * Vector3.right);
@@ -87,7 +87,7 @@ public class ConveyorScript : MonoBehaviour {
             }
         }
         //Adding the offset to the conveyor belt material based on the speed of the conveyor
-        conveyorBeltMaterialOffset += conveyorBeltMaterialOffsetConstant * reversed * conveyorSpeed * Time.deltaTime;
+        conveyorBeltMaterialOffset += conveyorBeltMaterialOffsetConstant * directionSign * conveyorSpeed * Time.deltaTime;
         if (!InAnotherSide)
         {
             GetComponent<Renderer>().material.SetTextureOffset("_MainTex", new Vector2(0, conveyorBeltMaterialOffset));
