@@ -3,7 +3,7 @@ using System.Collections;
 
 public class MainSounds : MonoBehaviour {
     public AudioSource Music;
-    AudioClip[] go;
+    AudioClip[] musicClips;
     bool itsPlay = false;
 
     float rest = 0;
@@ -58,17 +58,17 @@ public class MainSounds : MonoBehaviour {
     private void StartNewPlay()
     {
         itsPlay = true;
-        if (go == null || go.Length == 0)
+        if (musicClips == null || musicClips.Length == 0)
         {
-            go = Resources.LoadAll<AudioClip>("Sounds/Music/");
+            musicClips = Resources.LoadAll<AudioClip>("Sounds/Music/");
         }
-        if (go.Length == 0)
+        if (musicClips.Length == 0)
         {
             return;
         }
 
-        var s1 = Random.Range(0, go.Length);
-        Music.clip = go[s1];
+        var clipIndex = Random.Range(0, musicClips.Length);
+        Music.clip = musicClips[clipIndex];
         Music.Play();
     }
 }
