@@ -348,12 +348,12 @@ public class UIScripts : MonoBehaviour
     public void QuestionReplayYes()
     {
         Click();
-        LevelElement currentlvlElement1 = currentlvlElement;
+        LevelElement replayLevelElement = currentlvlElement;
         QuestionReplayNo();
         List<SaveLoad.LevelsData> NeedToRemove = new List<SaveLoad.LevelsData>();
         foreach (SaveLoad.LevelsData lvl in GameSettings.Player.levelsData)
         {
-            if (currentlvlElement1.ThisLevel - 1 <= lvl.Lvl)
+            if (replayLevelElement.ThisLevel - 1 <= lvl.Lvl)
             {
                 NeedToRemove.Add(lvl);
             }
@@ -363,7 +363,7 @@ public class UIScripts : MonoBehaviour
             GameSettings.Player.levelsData.Remove(lvl);
         }
         SaveLoad.SavePlayerData();
-        currentlvlElement1.LoadThisLevelAnyway();
+        replayLevelElement.LoadThisLevelAnyway();
     }
     public void QuestionReplayNo()
     {
