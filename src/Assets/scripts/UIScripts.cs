@@ -423,8 +423,8 @@ public class UIScripts : MonoBehaviour
             {
                 SandboxWindow.SetActive(false);
             }
-            SaveLoad.Player newPlayer = SaveLoad.LoadPLayerData(player);
-            CurrentPlayerName.text = newPlayer.name;
+            SaveLoad.Player loadedPlayer = SaveLoad.LoadPLayerData(player);
+            CurrentPlayerName.text = loadedPlayer.name;
 
             LanguageScript.Translated.Clear();
             LanguageScript.SetTextByLanguage();
