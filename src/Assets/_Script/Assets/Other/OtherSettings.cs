@@ -53,10 +53,10 @@ public class OtherSettings : MonoBehaviour {
         }
         return result;
     }
-    private static void AddMinMaxWeight(List<TypePackageInformationMinMaxWeight> result, PackageInformation.TypeOfPackage box, float min, float max)
+    private static void AddMinMaxWeight(List<TypePackageInformationMinMaxWeight> result, PackageInformation.TypeOfPackage type, float min, float max)
     {
         TypePackageInformationMinMaxWeight data = new TypePackageInformationMinMaxWeight();
-        data.Package = box;
+        data.Package = type;
         data.min = min;
         data.max = max;
         result.Add(data);
