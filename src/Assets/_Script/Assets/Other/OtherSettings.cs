@@ -76,8 +76,7 @@ public class OtherSettings : MonoBehaviour {
             result.RemoveAt( Random.Range(0, result.Count()) );
         }
 
-        Product[] resultArr = result.ToArray();
-        return resultArr;
+        return result.ToArray();
     }
     internal static List<Product> SetDataProducts()
     {
