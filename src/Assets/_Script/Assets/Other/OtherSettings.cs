@@ -266,10 +266,10 @@ public class OtherSettings : MonoBehaviour {
         int result = min;
         int length = max - min + 1;
         float r = Random.Range(0, 100);
-        float temp = 100 / length;
-        int d = (int)Mathf.Floor(r / temp);
+        float percentPerValue = 100 / length;
+        int offset = (int)Mathf.Floor(r / percentPerValue);
 
-        result += d;
+        result += offset;
 
         if (result < min)
         {
