@@ -245,8 +245,7 @@ public class LanguageScript : MonoBehaviour {
 
     internal static string TextFormatData(DateTime data)
     {
-        string v = data.ToString("dd.MM.yyyy");
-        return v;
+        return data.ToString("dd.MM.yyyy");
     }
 
     public static List<Translate> GetAllTextByLanguage()
