@@ -640,8 +640,7 @@ public class Settings : MonoBehaviour
 
         QualitySettings.antiAliasing = data.antialiasing;
         QualitySettings.masterTextureLimit = data.textureQuality;
-        ShadowQuality shadow = (ShadowQuality)data.shadowQuality;
-        QualitySettings.shadows = shadow;
+        QualitySettings.shadows = (ShadowQuality)data.shadowQuality;
 
         AudioListener.volume = data.mainVolume/100;
 
