@@ -44,7 +44,7 @@ public class Settings : MonoBehaviour
             resolutionHZ = Screen.currentResolution.refreshRate;
             antialiasing = 0;
             textureQuality = QualitySettings.masterTextureLimit;
-            shadowQuality = 2;
+            shadowQuality = (int)ShadowQuality.All;
             mainVolume = 50f;
             musicVolume = 10f;
             mouseSensitivity = 50f;
