@@ -54,7 +54,7 @@ public class Clock : MonoBehaviour {
 				return;
 			}
 
-			TimeSpan interval = TimeSpan.FromSeconds((double)LevelSettings.GameSecond);
+			TimeSpan interval = TimeSpan.FromSeconds(LevelSettings.GameSecond);
 			DateTime cdt = LevelSettings.CurrentDate;
 
 			string time = string.Empty;
