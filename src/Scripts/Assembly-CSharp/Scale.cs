@@ -24,8 +24,7 @@ public class Scale : MonoBehaviour {
     {
         if (valueTransform != null)
         {
-            Quaternion q = Quaternion.identity;
-            valueTransform.localRotation = q;
+            valueTransform.localRotation = Quaternion.identity;
         }
         float NeedValue = GetValueFromColliders();
 
