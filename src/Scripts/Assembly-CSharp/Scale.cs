@@ -71,7 +71,7 @@ public class Scale : MonoBehaviour {
 
     private float GetValueFromColliders()
     {
-        float temp = 0;
+        float totalMass = 0;
         if(scalePlate!=null && scalePlate.isActive)
         {
             foreach (ScalePlate plate in scalesPlate)
@@ -80,10 +80,10 @@ public class Scale : MonoBehaviour {
                     continue;
                 if (plate.tag == "Sticker")
                     continue;
-                temp += plate.mass;
+                totalMass += plate.mass;
             }
         }
-        return temp;
+        return totalMass;
     }
 
     private void SetValue()
