@@ -256,10 +256,10 @@ public class Phone : MonoBehaviour
 
         private AudioClip getAudioByName(string nameAudio)
         {
-            AudioClip temp = Resources.Load<AudioClip>("Sounds/PhonePlayersSounds/" + nameAudio);
-            if (temp == null)
+            AudioClip clip = Resources.Load<AudioClip>("Sounds/PhonePlayersSounds/" + nameAudio);
+            if (clip == null)
                 ErrorToClient.Write("Нет звука на пути: Sounds/PhonePlayersSounds/" + nameAudio);
-            return temp;
+            return clip;
         }
     }
 }
