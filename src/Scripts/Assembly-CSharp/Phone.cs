@@ -172,9 +172,9 @@ public class Phone : MonoBehaviour
         yield return null;
     }
 
-    private Sprite GetSpriteWhoSpeacking(string v)
+    private Sprite GetSpriteWhoSpeacking(string who)
     {
-        return gameHelper.GetSpriteWhoSpeacking(v);
+        return gameHelper.GetSpriteWhoSpeacking(who);
     }
 
     IEnumerator StopPlayTextArray()
