@@ -184,9 +184,9 @@ public class Phone : MonoBehaviour
         {
             yield return new WaitForSeconds(0.5f);
         }
-        int random = 3;
+        int seconds = 3;
         StopRing.Play();
-        for (int i = 0; i < random; i++)
+        for (int i = 0; i < seconds; i++)
         {
             yield return new WaitForSeconds(1);
         }
