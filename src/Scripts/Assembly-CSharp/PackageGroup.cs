@@ -116,48 +116,48 @@ public class PackageGroup : MonoBehaviour
         private string GetRandomIdForGroup()
         {
             int num = Random.Range(9, 999);
-            string n = System.Convert.ToString(num, 2);
-            n = n.ToUpper();
+            string groupId = System.Convert.ToString(num, 2);
+            groupId = groupId.ToUpper();
             switch (Random.Range(0, 10))
             {
                 case 0:
-                    n = "A" + n;
+                    groupId = "A" + groupId;
                     break;
                 case 1:
-                    n = "B" + n;
+                    groupId = "B" + groupId;
                     break;
                 case 2:
-                    n = "C" + n;
+                    groupId = "C" + groupId;
                     break;
                 case 3:
-                    n = "D" + n;
+                    groupId = "D" + groupId;
                     break;
                 case 4:
-                    n = "F" + n;
+                    groupId = "F" + groupId;
                     break;
                 case 5:
-                    n = "Q" + n;
+                    groupId = "Q" + groupId;
                     break;
                 case 6:
-                    n = "W" + n;
+                    groupId = "W" + groupId;
                     break;
                 case 7:
-                    n = "G" + n;
+                    groupId = "G" + groupId;
                     break;
                 case 8:
-                    n = "T" + n;
+                    groupId = "T" + groupId;
                     break;
                 case 9:
-                    n = "Z" + n;
+                    groupId = "Z" + groupId;
                     break;
                 case 10:
-                    n = "O" + n;
+                    groupId = "O" + groupId;
                     break;
                 default:
-                    n = "/" + n;
+                    groupId = "/" + groupId;
                     break;
             }
-            return n;
+            return groupId;
         }
     }
 }
