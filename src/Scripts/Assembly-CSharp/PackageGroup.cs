@@ -8,18 +8,18 @@ public class PackageGroup : MonoBehaviour
 
     internal static List<Group> SetPackageGroups()
     {
-        List<Group> temp = new List<Group>();
+        List<Group> groups = new List<Group>();
 
         if (!DifficultySettings.ItUseInThatLvl("GroupPart", false))
-            return temp;
+            return groups;
 
         for (int i = 0; i <= 99; i++)
         {
             Group newGroup = new Group(DifficultySettings.GetCountPackageInGroupByLvl());
-            temp.Add(newGroup);
+            groups.Add(newGroup);
         }
 
-        return temp;
+        return groups;
     }
 
     internal static Group GetRandomPackage()
@@ -29,53 +29,53 @@ public class PackageGroup : MonoBehaviour
         if (LevelSettings.CurrentPackageGroups.Count() == 0)
             return null;
 
-        int n = Random.Range(0, LevelSettings.CurrentPackageGroups.Count());
-        return LevelSettings.CurrentPackageGroups[n];
+        int randomIndex = Random.Range(0, LevelSettings.CurrentPackageGroups.Count());
+        return LevelSettings.CurrentPackageGroups[randomIndex];
     }
     public static List<Group> AddFromPackageGroups()
     {
-        int n = DifficultySettings.GetCountPackageGroupsByLvl();
-        if (n > LevelSettings.PackageGroups.Count())
-            n = LevelSettings.PackageGroups.Count();
-        List<Group> temp = new List<Group>();
+        int countGroups = DifficultySettings.GetCountPackageGroupsByLvl();
+        if (countGroups > LevelSettings.PackageGroups.Count())
+            countGroups = LevelSettings.PackageGroups.Count();
+        List<Group> addedGroups = new List<Group>();
         int countPackageByGroup = 0;
-        for (int i = 0; i < n; i++)
+        for (int i = 0; i < countGroups; i++)
         {
-            temp.Add(LevelSettings.PackageGroups[i]);
+            addedGroups.Add(LevelSettings.PackageGroups[i]);
             countPackageByGroup += LevelSettings.PackageGroups[i].allPackages.Count();
         }
-        foreach (Group item in temp)
+        foreach (Group item in addedGroups)
         {
             LevelSettings.PackageGroups.Remove(item);
         }
         CurentPackage = 0;
         indexesPackageInGroup = GetRandomNumberToPackageInGroup(countPackageByGroup);
-        return temp;
+        return addedGroups;
     }
 
     private static int[] GetRandomNumberToPackageInGroup(int countPackage)
     {
-        int[] tempArray = new int[countPackage];
+        int[] randomNumbers = new int[countPackage];
         for (int i = 0; i < countPackage; i++)
         {
-            tempArray[i] = Random.Range(1, GameSettings.CountSpawnedPackage + 1);
+            randomNumbers[i] = Random.Range(1, GameSettings.CountSpawnedPackage + 1);
         }
-        return tempArray;
+        return randomNumbers;
     }
 
     public static int CurentPackage = 0;
     internal static int GetFreeNumberFromGroup(Group group)
     {
-        int tempIndex = Random.Range(0, group.freeNumbers.Count());
-        int temp = group.freeNumbers[tempIndex];
-        group.freeNumbers.RemoveAt(tempIndex);
+        int freeIndex = Random.Range(0, group.freeNumbers.Count());
+        int freeNumber = group.freeNumbers[freeIndex];
+        group.freeNumbers.RemoveAt(freeIndex);
 
         if (group.freeNumbers.Count() == 0)
         {
             LevelSettings.CurrentPackageGroups.Remove(group);
         }
 
-        return temp;
+        return freeNumber;
     }
 
     internal static bool NeedAddToPackage()
@@ -103,11 +103,11 @@ public class PackageGroup : MonoBehaviour
         public Group(int count)
         {
             id = GetRandomIdForGroup();
-            int tempCount = Random.Range(2, count);
-            allPackages = new PropertyPackage.PackagePart[tempCount];
-            allPackagesData = new CreateNFillText[tempCount];
+            int countPackages = Random.Range(2, count);
+            allPackages = new PropertyPackage.PackagePart[countPackages];
+            allPackagesData = new CreateNFillText[countPackages];
             freeNumbers = new List<int>();
-            for (int i = 0; i < tempCount; i++)
+            for (int i = 0; i < countPackages; i++)
             {
                 freeNumbers.Add(i + 1);
             }
