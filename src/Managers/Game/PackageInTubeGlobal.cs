@@ -237,9 +237,9 @@ public class PackageInTubeGlobal : MonoBehaviour {
 			listTransformInstruments.Add(item.instrument.transform);
 		}
 		var linqObj = objs.Select(cust => cust);
-		var аnyinstrument = linqObj.Intersect(listTransformInstruments);
-		if(аnyinstrument.Count() > 0) {
-			gameObject = аnyinstrument.FirstOrDefault().gameObject;
+		var anyInstrument = linqObj.Intersect(listTransformInstruments);
+		if(anyInstrument.Count() > 0) {
+			gameObject = anyInstrument.FirstOrDefault().gameObject;
 		}
 
 		var findStruct = LevelSettings.instrumentTransforms.
