@@ -98,7 +98,7 @@ public class PackageInTubeGlobal : MonoBehaviour {
 		LevelSettings.Notifications.Add(text);
 	}
 
-	private static string ItWithoutError(CreateNFillText packageData, bool itsAcceptTube, Queue Qstr) {
+	private static string ItWithoutError(CreateNFillText packageData, bool itsAcceptTube, Queue queueItem) {
 		string text = string.Empty;
 
 		/*Проверка целой группы отправок, если отправка частью такой была*/
@@ -107,7 +107,7 @@ public class PackageInTubeGlobal : MonoBehaviour {
 			if (data.Part.Active)
 				if (data.Part.Group != null) {
 					foreach (CreateNFillText item in data.Part.Group.allPackagesData) {
-						text = TextDataError(item.Data, itsAcceptTube, Qstr);
+						text = TextDataError(item.Data, itsAcceptTube, queueItem);
 						if (text != string.Empty) {
 							text = LanguageScript.GetTextByLanguage("The package is included in the group in which there is an erroneous premise") + " (" + text + ")";
 							break;
@@ -116,12 +116,12 @@ public class PackageInTubeGlobal : MonoBehaviour {
 				}
 
 		if (text == string.Empty)
-			text = TextDataError(data, itsAcceptTube, Qstr);
+			text = TextDataError(data, itsAcceptTube, queueItem);
 
 		return text;
 	}
 
-	private static string TextDataError(PackageInformation.Data data, bool itsAcceptTube, Queue Qstr) {
+	private static string TextDataError(PackageInformation.Data data, bool itsAcceptTube, Queue queueItem) {
 		string text = string.Empty;
 
 		if (data.Address != null && data.Address.Active && data.Address.Error)
@@ -160,7 +160,7 @@ public class PackageInTubeGlobal : MonoBehaviour {
 		if (data.Weight != null && data.Weight.Active && data.Weight.ErrorStickers && itsAcceptTube)
 			return LanguageScript.GetTextByLanguage("Stickers do not match weight");
 		if (data.Weight != null && data.Weight.Active && data.Weight.ErrorStickers && !itsAcceptTube) {
-			Qstr.PlayerPackageWithoutError = !Qstr.PlayerPackageWithoutError;
+			queueItem.PlayerPackageWithoutError = !queueItem.PlayerPackageWithoutError;
 			return LanguageScript.GetTextByLanguage("There was only one problem with the parcel that you had to fix - the weight stickers had to be replaced");
 		}
 
