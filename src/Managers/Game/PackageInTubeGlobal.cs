@@ -219,7 +219,7 @@ public class PackageInTubeGlobal : MonoBehaviour {
 			if (SameCustomer.Count() == 0) {
 				Achiement.DropToDistance(Vector3.Distance(newQueue.PackageData.lastPositionWhenDrop, tubePosition));
 				LevelSettings.Queue.Add(newQueue);
-				(newQueue.PackageData.gameObject as GameObject).SetActive(false);
+				newQueue.PackageData.gameObject.SetActive(false);
 			}
 		}
 		else {
