@@ -236,8 +236,7 @@ public class PackageInTubeGlobal : MonoBehaviour {
 		foreach(GameHelper.InstrumentTransforms item in LevelSettings.instrumentTransforms) {
 			listTransformInstruments.Add(item.instrument.transform);
 		}
-		var linqObj = objs.Select(cust => cust);
-		var anyInstrument = linqObj.Intersect(listTransformInstruments);
+		var anyInstrument = objs.Select(cust => cust).Intersect(listTransformInstruments);
 		if(anyInstrument.Count() > 0) {
 			gameObject = anyInstrument.FirstOrDefault().gameObject;
 		}
