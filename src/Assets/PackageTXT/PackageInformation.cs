@@ -23,7 +23,7 @@ public class PackageInformation : MonoBehaviour {
 		public PropertyPackage.PackageAddress Address;
 		public PropertyPackage.PackageShippingDocuments Documents;
 
-		public Data(CreateNFillText data, TypeOfPackage type) {
+		public Data(CreateNFillText packageData, TypeOfPackage type) {
 			Type = type;
 
 			/* Достаем информацию о том будет ли ошибка */
@@ -43,7 +43,7 @@ public class PackageInformation : MonoBehaviour {
 				Weight = new PropertyPackage.PackageWeight(TypeDelivery, Type, ErrorForPackage);
 				Products = new PropertyPackage.PackageProducts(Country, ErrorForPackage);
 				Radioactivity = new PropertyPackage.PackageRadioactivity(CountrySender, ErrorForPackage);
-				Part = new PropertyPackage.PackagePart(data);
+				Part = new PropertyPackage.PackagePart(packageData);
 				Call = new PropertyPackage.PackageCall(this, Products, ErrorForPackage);
 				Address = new PropertyPackage.PackageAddress(Country, ErrorForPackage);
 				Documents = new PropertyPackage.PackageShippingDocuments(this, ErrorForPackage);
