@@ -239,21 +239,21 @@ public class CreateNFillText : MonoBehaviour {
         if (WeightSticker_var == null)
             return;
 
-        List<Transform> re_copy_ = new List<Transform>();
+        List<Transform> stickerPlaces = new List<Transform>();
 
         foreach (var item in WeightSticker_var) {
-            re_copy_.Add(item);
+            stickerPlaces.Add(item);
         }
 
         if (Data.Weight == null || Data.Weight.Stickers == null || Data.Weight.Stickers.Count == 0)
             return;
 
         foreach (var sticker in Data.Weight.Stickers) {
-            if (re_copy_.Count > 1) {
-                int random = Random.Range(1, re_copy_.Count);
-                Transform pos = re_copy_[random];
+            if (stickerPlaces.Count > 1) {
+                int random = Random.Range(1, stickerPlaces.Count);
+                Transform pos = stickerPlaces[random];
 
-                re_copy_.Remove(re_copy_[random]);
+                stickerPlaces.Remove(stickerPlaces[random]);
 
                 var rb = sticker.transform.GetComponent<Rigidbody>();
                 Destroy(rb);
@@ -271,13 +271,13 @@ public class CreateNFillText : MonoBehaviour {
 
     void DeleteTestStickers() {
         Sticker[] stickers = WeightSticker.GetComponentsInChildren<Sticker>();
-        List<GameObject> re_stick_ = new List<GameObject>();
+        List<GameObject> stickerObjects = new List<GameObject>();
 
         foreach (var sticker in stickers) {
-            re_stick_.Add(sticker.gameObject);
+            stickerObjects.Add(sticker.gameObject);
         }
 
-        foreach (var sticker in re_stick_) {
+        foreach (var sticker in stickerObjects) {
             PoolObject.Delete(sticker, 0f);
         }
     }
