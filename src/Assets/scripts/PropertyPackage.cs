@@ -411,9 +411,9 @@ public class PropertyPackage : MonoBehaviour
 
                 if (data.OnlyTypeDelivery == null) continue;
 
-                foreach (var countyData in data.OnlyTypeDelivery)
+                foreach (var allowedType in data.OnlyTypeDelivery)
                 {
-                    if(type == countyData)
+                    if(type == allowedType)
                     {
                         add = false;
                     }
@@ -1005,9 +1005,9 @@ public class PropertyPackage : MonoBehaviour
             {
                 if(country.Country != data.Country)
                 {
-                    foreach (var _country in country.Addresses)
+                    foreach (var address in country.Addresses)
                     {
-                        allAddress.Add(_country);
+                        allAddress.Add(address);
                     }
                 }
             }
@@ -1320,9 +1320,9 @@ public class PropertyPackage : MonoBehaviour
             public string Number;
             public bool Active;
 
-            public DocumentsPhone(PackageCall PackageNumber)
+            public DocumentsPhone(PackageCall packageCall)
             {
-                if (PackageNumber.Active)
+                if (packageCall.Active)
                 {
                     Active = true;
                 }
@@ -1332,7 +1332,7 @@ public class PropertyPackage : MonoBehaviour
                     return;
                 }
 
-                Number = LanguageScript.GetTextByLanguage("Mobile number") + ": " + PackageNumber.Number;
+                Number = LanguageScript.GetTextByLanguage("Mobile number") + ": " + packageCall.Number;
             }
         }
     }
