@@ -598,15 +598,15 @@ public class PropertyPackage : MonoBehaviour
 
                 float randomWeight = UnityEngine.Random.Range(0f, maxWeight);
 
-                foreach (var _weight in availableWeightStickers)
+                foreach (var weightSticker in availableWeightStickers)
                 {
-                    weight += _weight.Weight;
+                    weight += weightSticker.Weight;
 
                     if (weight >= randomWeight)
                     {
-                        Stickers.Add(PoolObject.GetFreeGameObject(_weight.Sticker.gameObject).GetComponent<Sticker>());
+                        Stickers.Add(PoolObject.GetFreeGameObject(weightSticker.Sticker.gameObject).GetComponent<Sticker>());
 
-                        roundWeight -= _weight.Weight;
+                        roundWeight -= weightSticker.Weight;
                         add = true;
 
                         DeleteOverflowWeightStickers(availableWeightStickers, roundWeight);
@@ -626,26 +626,26 @@ public class PropertyPackage : MonoBehaviour
         private void DeleteOverflowWeightStickers(List<GameHelper.WeightStickers> weightStickers, float roundWeight)
         {
             List<GameHelper.WeightStickers> startDeleteStickers = new List<GameHelper.WeightStickers>();
-            foreach (var i in weightStickers)
+            foreach (var weightSticker in weightStickers)
             {
-                if (i.Weight > roundWeight) startDeleteStickers.Add(i);
+                if (weightSticker.Weight > roundWeight) startDeleteStickers.Add(weightSticker);
             }
 
-            foreach (var i in startDeleteStickers)
+            foreach (var weightSticker in startDeleteStickers)
             {
-                weightStickers.Remove(i);
+                weightStickers.Remove(weightSticker);
             }
         }
 
         private float GetMaxWeightsStickers(List<GameHelper.WeightStickers> weightStickers)
         {
-            float w = 0;
-            foreach (var _w in weightStickers)
+            float totalWeight = 0;
+            foreach (var weightSticker in weightStickers)
             {
-                w += _w.Weight;
+                totalWeight += weightSticker.Weight;
             }
 
-            return w;
+            return totalWeight;
         }
 
         private List<GameHelper.WeightStickers> SetWeightStickers(float roundWeight)
