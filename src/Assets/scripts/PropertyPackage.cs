@@ -1211,8 +1211,7 @@ public class PropertyPackage : MonoBehaviour
                     if (country != (int)packageCountry.Country) errorCountry.Add((CountryEnum)country);
                 }
 
-                CountryEnum result = errorCountry[UnityEngine.Random.Range(0, errorCountry.Count())];
-                return result;
+                return errorCountry[UnityEngine.Random.Range(0, errorCountry.Count())];
             }
         }
 
